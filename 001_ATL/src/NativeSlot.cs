@@ -1,0 +1,28 @@
+using Microsoft.VisualC;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace ATL
+{
+	/// <summary>
+	/// Fixed at four opaque bytes matching the native class; managed code reads no fields.
+	/// </summary>
+	[NativeCppClass]
+	[StructLayout(LayoutKind.Sequential, Size = 4)]
+	[MiscellaneousBits(64)]
+	[DebugInfoInPDB]
+	internal struct NativeSlot
+	{
+		[SpecialName]
+		public static unsafe void CopyFrom(NativeSlot* target, NativeSlot* source)
+		{
+			Module1.jw(target, source);
+		}
+
+		[SpecialName]
+		public static unsafe void Reset(NativeSlot* target)
+		{
+			Module1.kk(target);
+		}
+	}
+}
