@@ -16,13 +16,13 @@ namespace ATL
 		[SpecialName]
 		public static unsafe void CopyFrom(NativeSlot* target, NativeSlot* source)
 		{
-			Module1.jw(target, source);
+			Module1.CopyString(target, source);
 		}
 
 		[SpecialName]
 		public static unsafe void Reset(NativeSlot* target)
 		{
-			Module1.kk(target);
+			Module1.DestroyString(target);
 		}
 	}
 }

@@ -14,16 +14,22 @@ namespace NativeInterop
 	[MiscellaneousBits(64)]
 	internal struct NativeValue
 	{
+		/// <summary>comutil's opaque 12-byte Data_t: wide BSTR, cached ANSI copy, reference count.</summary>
+		[StructLayout(LayoutKind.Sequential, Size = 12)]
+		internal struct Data_t
+		{
+		}
+
 		[SpecialName]
 		public static unsafe void CopyFrom(NativeValue* target, NativeValue* source)
 		{
-			Module1.jh(target, source);
+			Module1.CopyBstr(target, source);
 		}
 
 		[SpecialName]
 		public static unsafe void Release(NativeValue* target)
 		{
-			Module1.jj(target);
+			Module1.ReleaseBstr(target);
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using _bstr_t = NativeInterop.NativeValue;
+
 internal unsafe partial class Module1
 {
 	private const int WindowHandleOffset = 32;
@@ -289,17 +291,17 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static bool StringEquals(ATL.ComRefHolder* str1, sbyte* psz2)
+	internal static bool StringEquals(ATL.NativeSlot* str1, sbyte* psz2)
 	{
 		return CompareText(str1, psz2) == 0;
 	}
 
-	internal static bool StringNotEquals(ATL.ComRefHolder* str1, sbyte* psz2)
+	internal static bool StringNotEquals(ATL.NativeSlot* str1, sbyte* psz2)
 	{
 		return CompareText(str1, psz2) != 0;
 	}
 
-	internal static bool StringEquals(ATL.ComRefHolder* str1, ATL.ComRefHolder* str2)
+	internal static bool StringEquals(ATL.NativeSlot* str1, ATL.NativeSlot* str2)
 	{
 		return CompareText(str1, GetTextBuffer((ATL.TextSource*)str2)) == 0;
 	}
@@ -411,7 +413,7 @@ internal unsafe partial class Module1
 	{
 	}
 
-	internal static ATL.ComRefHolder* GetArrayItemAddress(CStringArray* p, int nIndex)
+	internal static ATL.NativeSlot* GetArrayItemAddress(CStringArray* p, int nIndex)
 	{
 		// Valid indexes are 0 to count-1, with the count at offset 8. Any index outside that range
 		// throws, so the null return after the throw is never reached.
@@ -419,7 +421,7 @@ internal unsafe partial class Module1
 		{
 			// Each element is a 4-byte string pointer in the buffer at offset 4. For example,
 			// index 3 is at buffer + 12.
-			return (ATL.ComRefHolder*)(*(byte**)((byte*)p + 4) + nIndex * 4);
+			return (ATL.NativeSlot*)(*(byte**)((byte*)p + 4) + nIndex * 4);
 		}
 		AfxThrowInvalidArgException();
 		return null;
@@ -432,8 +434,8 @@ internal unsafe partial class Module1
 
 	internal static int GetComboItemCount(CComboBox* p)
 	{
-		// Message 327 is CB_GETCOUNT, which returns the number of items in the combo box.
-		return SendMessageA(*(HWND__**)((byte*)p + WindowHandleOffset), 327u, 0u, 0);
+		// Message 326 is CB_GETCOUNT, which returns the number of items in the combo box.
+		return SendMessageA(*(HWND__**)((byte*)p + WindowHandleOffset), 326u, 0u, 0);
 	}
 
 	internal static void WndDoDataExchange(CWnd* p, CDataExchange* pDX)
@@ -457,7 +459,7 @@ internal unsafe partial class Module1
 
 	internal static void MessageDoDataExchange(MessageDlg* p, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 1009, (ATL.ComRefHolder*)((byte*)p + 116));
+		DDX_Text(pDX, 1009, (ATL.NativeSlot*)((byte*)p + 116));
 	}
 
 	internal static AFX_MSGMAP* MessageGetMessageMap(MessageDlg* p)
@@ -538,10 +540,10 @@ internal unsafe partial class Module1
 
 	internal static void OnSysCommand(CReportViewDlg* p, uint nID, int lParam)
 	{
-		// Masking with 65520 drops the low 4 bits that Windows reserves in nID. Value 16 is
+		// Masking with 65520 drops the low 4 bits that Windows reserves in nID. Value 61456 is
 		// SC_MOVE, so move requests are swallowed and every other system command gets default
 		// handling.
-		if ((nID & 65520u) != 16u)
+		if ((nID & 65520u) != 61456u)
 		{
 			CallDefaultProc((CWnd*)p);
 		}
@@ -635,7 +637,7 @@ internal unsafe partial class Module1
 		return CreateDirectoryA(lpPathName, lpSecurityAttributes);
 	}
 
-	internal static void VelbevelOutputDbgView(ATL.ComRefHolder* str)
+	internal static void VelbevelOutputDbgView(ATL.NativeSlot* str)
 	{
 		DestroyString(str);
 	}

@@ -1,0 +1,1 @@
+CREATE TABLE Report (Day TEXT, Status INTEGER, Text TEXT);

@@ -1,0 +1,190 @@
+using _bstr_t = NativeInterop.NativeValue;
+
+internal unsafe partial class Module1
+{
+	private static AFX_MSGMAP* reportMessageMap;
+	private static AFX_MSGMAP* enterpriseMessageMap;
+	private static AFX_MSGMAP* messageMessageMap;
+	private static AFX_MSGMAP* skinButtonMessageMap;
+	private static AFX_MSGMAP* appMessageMap;
+
+	internal static int Main()
+	{
+		CReportViewApp* app = ConstructApp((CReportViewApp*)@new((uint)sizeof(CReportViewApp)));
+		CReportViewDlg* dialog = ConstructReportDialog((CReportViewDlg*)@new((uint)sizeof(CReportViewDlg)));
+		DoModal((CDialog*)dialog);
+		DestroyWndObject((CWnd*)dialog);
+		FreeMemory(dialog);
+		DestroyApp(app);
+		FreeMemory(app);
+		return 0;
+	}
+
+	internal static void CopyBstr(_bstr_t* p, _bstr_t* source)
+	{
+		// The copy shares the source's data block and adds one reference at offset 8.
+		_bstr_t.Data_t* data = *(_bstr_t.Data_t**)source;
+		*(_bstr_t.Data_t**)p = data;
+		if (data != null)
+		{
+			InterlockedIncrement((int*)((byte*)data + 8));
+		}
+	}
+
+	internal static CReportViewApp* ConstructApp(CReportViewApp* p)
+	{
+		ConstructWinApp((CWinApp*)p);
+		SetClassTable(p, nameof(AppGetMessageMap), null, null, null);
+		return p;
+	}
+
+	internal static CReportViewDlg* ConstructReportDialog(CReportViewDlg* p)
+	{
+		ConstructDialog((CDialog*)p, 102u, null);
+		SetClassTable(p, nameof(ReportGetMessageMap), nameof(ReportDoDataExchange), null, nameof(ReportPreTranslateMessage));
+		ConstructSkinButton((CxSkinButton*)((byte*)p + 392));
+		ConstructSkinButton((CxSkinButton*)((byte*)p + 672));
+		ConstructSkinButton((CxSkinButton*)((byte*)p + 952));
+		((ATL.CTime*)((byte*)p + 1400))->m_time = GetCurrentTime();
+		// Icon 128 is the program's main icon.
+		*(HICON__**)((byte*)p + 1408) = LoadIconA(AfxFindResourceHandle((sbyte*)128, (sbyte*)14), (sbyte*)128);
+		return p;
+	}
+
+	internal static EnterpriseRpt* ConstructEnterpriseReport(EnterpriseRpt* p, CWnd* pParent)
+	{
+		ConstructDialog((CDialog*)p, 129u, pParent);
+		SetClassTable(p, nameof(EnterpriseGetMessageMap), nameof(EnterpriseDoDataExchange), null, null);
+		((ATL.CTime*)((byte*)p + 128))->m_time = GetCurrentTime();
+		ConstructSkinButton((CxSkinButton*)((byte*)p + 224));
+		ConstructSkinButton((CxSkinButton*)((byte*)p + 504));
+		return p;
+	}
+
+	internal static MessageDlg* ConstructMessageDialog(MessageDlg* p, CWnd* pParent)
+	{
+		ConstructDialog((CDialog*)p, 130u, pParent);
+		SetClassTable(p, nameof(MessageGetMessageMap), nameof(MessageDoDataExchange), null, null);
+		return p;
+	}
+
+	internal static CxSkinButton* ConstructSkinButton(CxSkinButton* p)
+	{
+		SetClassTable(p, nameof(SkinButtonGetMessageMap), null, nameof(InitSkinButtonState), null);
+		*(CBitmap**)((byte*)p + 256) = (CBitmap*)@new((uint)sizeof(CBitmap));
+		return p;
+	}
+
+	internal static void OpenEnterpriseReport(CReportViewDlg* p)
+	{
+		EnterpriseRpt* report = ConstructEnterpriseReport((EnterpriseRpt*)@new((uint)sizeof(EnterpriseRpt)), (CWnd*)p);
+		DoModal((CDialog*)report);
+		FreeMemory(report);
+	}
+
+	internal static void ShowMessage(string text)
+	{
+		MessageDlg* dialog = ConstructMessageDialog((MessageDlg*)@new((uint)sizeof(MessageDlg)), null);
+		SetString((ATL.NativeSlot*)((byte*)dialog + 116), text);
+		DoModal((CDialog*)dialog);
+		ATL.NativeSlot.Reset((ATL.NativeSlot*)((byte*)dialog + 116));
+		FreeMemory(dialog);
+	}
+
+	internal static AFX_MSGMAP* ReportMessageMap()
+	{
+		return DeclareMessageMap(ref reportMessageMap,
+			ON_MESSAGE(274, nameof(OnSysCommand)),
+			ON_MESSAGE(55, nameof(QueryDragIcon)),
+			ON_MESSAGE(25, nameof(ReportCtlColor)),
+			ON_MESSAGE(273, nameof(SetStatusOne), 1000),
+			ON_MESSAGE(273, nameof(SetStatusTwo), 1001),
+			ON_MESSAGE(273, nameof(SetStatusThree), 1008),
+			ON_MESSAGE(273, nameof(SetStatusFour), 1004),
+			ON_MESSAGE(273, nameof(ExitAfterCleanup), 1),
+			ON_MESSAGE(273, nameof(ExitAfterCleanupAlt), 2),
+			ON_MESSAGE(78, nameof(OnReportDateChanged), 1003, -759),
+			ON_MESSAGE(78, nameof(OnReportDateClosed), 1003, -753),
+			ON_MESSAGE(273, nameof(OpenEnterpriseReport), 1005));
+	}
+
+	internal static AFX_MSGMAP* EnterpriseMessageMap()
+	{
+		return DeclareMessageMap(ref enterpriseMessageMap,
+			ON_MESSAGE(25, nameof(EnterpriseCtlColor)),
+			ON_MESSAGE(273, nameof(ShowToday), 1012),
+			ON_MESSAGE(273, nameof(ShowLastWeek), 1008),
+			ON_MESSAGE(273, nameof(ShowLastMonth), 1013),
+			ON_MESSAGE(273, nameof(ShowLastYear), 1004),
+			ON_MESSAGE(78, nameof(OnEnterpriseDateChanged), 1003, -759),
+			ON_MESSAGE(78, nameof(OnEnterpriseDateClosed), 1003, -753),
+			ON_MESSAGE(273, nameof(EnterpriseRefresh), 1015),
+			ON_MESSAGE(273, nameof(ShowDialogIfHidden), 1014),
+			ON_MESSAGE(273, nameof(CloseDialog), 1),
+			ON_MESSAGE(273, nameof(EnterpriseEmptyHandler), 2));
+	}
+
+	internal static AFX_MSGMAP* MessageMessageMap()
+	{
+		return DeclareMessageMap(ref messageMessageMap, ON_MESSAGE(25, nameof(MessageCtlColor)));
+	}
+
+	internal static AFX_MSGMAP* SkinButtonMessageMap()
+	{
+		return DeclareMessageMap(ref skinButtonMessageMap,
+			ON_MESSAGE(20, nameof(SkinEraseBackground)),
+			ON_MESSAGE(1, nameof(OnCreateSkin)),
+			ON_MESSAGE(8, nameof(OnKillFocusSkin)),
+			ON_MESSAGE(256, nameof(OnKeyDownSkin)),
+			ON_MESSAGE(675, nameof(OnMouseLeaveSkin)),
+			ON_MESSAGE(1280, nameof(ClearHoverState)),
+			ON_MESSAGE(241, nameof(SetPressedState)),
+			ON_MESSAGE(240, nameof(GetPressedState)));
+	}
+
+	internal static AFX_MSGMAP* AppMessageMap()
+	{
+		return DeclareMessageMap(ref appMessageMap);
+	}
+
+	internal static HRGN__* CreateRegionFromMask(CxSkinButton* p, HBITMAP__* hBitmap, uint transparentColor)
+	{
+		// The region is the union of the pixels that are not the transparent colour. Pixels are stored
+		// blue, green, red; a COLORREF has red in its low byte.
+		if (hBitmap == null)
+		{
+			return null;
+		}
+		tagBITMAP bm;
+		GetObjectA(hBitmap, sizeof(tagBITMAP), &bm);
+		byte* bits = (byte*)@new((uint)(bm.bmWidthBytes * bm.bmHeight));
+		GetBitmapBits(hBitmap, bm.bmWidthBytes * bm.bmHeight, bits);
+		HRGN__* region = CreateRectRgn(0, 0, 0, 0);
+		for (int i = 0; i < bm.bmWidth * bm.bmHeight; i++)
+		{
+			byte* pixel = bits + i / bm.bmWidth * bm.bmWidthBytes + i % bm.bmWidth * 3;
+			if ((uint)(pixel[2] | pixel[1] << 8 | pixel[0] << 16) != transparentColor)
+			{
+				HRGN__* dot = CreateRectRgn(i % bm.bmWidth, i / bm.bmWidth, i % bm.bmWidth + 1, i / bm.bmWidth + 1);
+				CombineRgn(region, region, dot, 2);
+				DeleteObject(dot);
+			}
+		}
+		delete(bits);
+		return region;
+	}
+
+	internal static int GetBitmapWidth(CxSkinButton* p, HBITMAP__* hBitmap)
+	{
+		tagBITMAP bm;
+		GetObjectA(hBitmap, sizeof(tagBITMAP), &bm);
+		return bm.bmWidth;
+	}
+
+	internal static int GetBitmapHeight(CxSkinButton* p, HBITMAP__* hBitmap)
+	{
+		tagBITMAP bm;
+		GetObjectA(hBitmap, sizeof(tagBITMAP), &bm);
+		return bm.bmHeight;
+	}
+}
