@@ -13,7 +13,7 @@ internal unsafe partial class Module1
 {
 	private static readonly DateTime Epoch = new DateTime(1970, 1, 1);
 
-	/// <summary>A window: its id, style, parent, state, text, combo items, region, size and object.</summary>
+	/// <summary>A window of the stand-in's table.</summary>
 	internal sealed class Window
 	{
 		public int Id, Result, Check, Width, Height;
@@ -26,7 +26,7 @@ internal unsafe partial class Module1
 		public CWnd* Object;
 	}
 
-	/// <summary>A message-map entry: the message, notification code, control id and handler.</summary>
+	/// <summary>MFC's message-map entry.</summary>
 	internal struct AFX_MSGMAP_ENTRY
 	{
 		public uint nMessage, nID;
@@ -65,7 +65,7 @@ internal unsafe partial class Module1
 		return p == null ? null : ClassTables[*(int*)p][slot];
 	}
 
-	// Calls a function by its signature: the object, then each value converted to its parameter's type.
+	// Calls a function with the object, then each value as its parameter's type.
 	private static int Call(MethodInfo method, void* p, params long[] values)
 	{
 		ParameterInfo[] parameters = method.GetParameters();
@@ -96,18 +96,17 @@ internal unsafe partial class Module1
 		return map;
 	}
 
-	// A WM_COMMAND (273) entry takes its control's id and BN_CLICKED (0), a WM_NOTIFY (78) one its id and code.
+	// A WM_COMMAND (273) entry has its control's id, a WM_NOTIFY (78) one its id and code.
 	internal static AFX_MSGMAP_ENTRY ON_MESSAGE(uint message, string handler, uint id = 0u, int code = 0)
 	{
 		return new AFX_MSGMAP_ENTRY { nMessage = message, nID = id, nCode = code, pfn = Method(handler) };
 	}
 
-	// Calls the handler that the object's message map has for the message; false when it has none.
-	private static bool Dispatch(void* p, uint message, uint wParam, int lParam, out int result)
+	// Calls the handler that the object's message map has for the message; null when it has none.
+	private static int? Dispatch(void* p, uint message, uint wParam, int lParam)
 	{
-		result = 0;
 		MethodInfo getMessageMap = Virtual(p, 0);
-		// WM_CTLCOLORMSGBOX (306) to WM_CTLCOLORSTATIC (312) are WM_CTLCOLOR with the control's kind.
+		// WM_CTLCOLORMSGBOX (306) to WM_CTLCOLORSTATIC (312) are WM_CTLCOLOR (25).
 		uint ctlColor = message - 306u;
 		message = ctlColor <= 6u ? 25u : message;
 		tagNMHDR* notify = (tagNMHDR*)lParam;
@@ -117,8 +116,7 @@ internal unsafe partial class Module1
 				&& (message != 78u || entry.nID == notify->idFrom && entry.nCode == notify->code))
 			{
 				int notifyResult = 0;
-				// WM_NOTIFY, WM_CTLCOLOR, WM_ERASEBKGND, WM_KILLFOCUS and WM_KEYDOWN pass their own arguments.
-				result = Call(entry.pfn, p, message switch
+				int result = Call(entry.pfn, p, message switch
 				{
 					78u => new long[] { lParam, (uint)&notifyResult },
 					25u => new long[] { (uint)DcFromHandle((HDC__*)wParam), (uint)WindowFromHandle((HWND__*)lParam), ctlColor },
@@ -127,11 +125,10 @@ internal unsafe partial class Module1
 					256u => new long[] { wParam, lParam & 65535, (uint)lParam >> 16 },
 					_ => new long[] { wParam, lParam },
 				});
-				result = message == 78u ? notifyResult : result;
-				return true;
+				return message == 78u ? notifyResult : result;
 			}
 		}
-		return false;
+		return null;
 	}
 
 	internal static int SendMessageA(HWND__* hWnd, uint Msg, uint wParam, int lParam)
@@ -141,8 +138,7 @@ internal unsafe partial class Module1
 		try
 		{
 			// A command (273) the window leaves goes to the application's message map.
-			bool handled = Dispatch(Win(hWnd).Object, Msg, wParam, lParam, out int result) || Msg == 273u && Dispatch(application, Msg, wParam, lParam, out result);
-			return handled ? result : CallDefaultProc(Win(hWnd).Object);
+			return Dispatch(Win(hWnd).Object, Msg, wParam, lParam) ?? (Msg == 273u ? Dispatch(application, Msg, wParam, lParam) : null) ?? CallDefaultProc(Win(hWnd).Object);
 		}
 		finally
 		{
@@ -200,20 +196,20 @@ internal unsafe partial class Module1
 		return (HWND__*)Windows.Count;
 	}
 
+	// Destroys the window and its children, and detaches their objects.
 	internal static void DestroyWindow(HWND__* h)
 	{
 		for (int i = 0; i < Windows.Count; i++)
 		{
-			if (Windows[i] != null && Windows[i].Parent == h)
+			if (Windows[i] != null && (Windows[i].Parent == h || i == (int)h - 1))
 			{
-				DestroyWindow((HWND__*)(i + 1));
+				if (Windows[i].Object != null)
+				{
+					*(HWND__**)((byte*)Windows[i].Object + WindowHandleOffset) = null;
+				}
+				Windows[i] = null;
 			}
 		}
-		if (Win(h).Object != null)
-		{
-			*(HWND__**)((byte*)Win(h).Object + WindowHandleOffset) = null;
-		}
-		Windows[(int)h - 1] = null;
 	}
 
 	internal static HWND__* GetDlgItem(HWND__* hDlg, int nIDDlgItem)
@@ -233,14 +229,20 @@ internal unsafe partial class Module1
 		return (HWND__*)(1 + (next >= 0 ? next : Windows.FindIndex(window => window != null && window.Parent == hDlg)));
 	}
 
+	// A window with no object gets a CWnd of its own.
 	internal static CWnd* WindowFromHandle(HWND__* hWnd)
 	{
 		if (hWnd != null && Win(hWnd).Object == null)
 		{
-			Win(hWnd).Object = (CWnd*)@new((uint)sizeof(CWnd));
-			*(HWND__**)((byte*)Win(hWnd).Object + WindowHandleOffset) = hWnd;
+			AttachWindow(hWnd, @new((uint)sizeof(CWnd)));
 		}
 		return hWnd == null ? null : Win(hWnd).Object;
+	}
+
+	private static void AttachWindow(HWND__* hWnd, void* p)
+	{
+		Win(hWnd).Object = (CWnd*)p;
+		*(HWND__**)((byte*)p + WindowHandleOffset) = hWnd;
 	}
 
 	internal static int GetWindowLongA(HWND__* hWnd, int nIndex)
@@ -350,9 +352,7 @@ internal unsafe partial class Module1
 
 	internal static int CreateDialog(CDialog* p, sbyte* lpszTemplateName, CWnd* pParentWnd)
 	{
-		HWND__* h = NewWindow(pParentWnd == null ? null : Hwnd(pParentWnd), (int)lpszTemplateName, 0u);
-		Win(h).Object = (CWnd*)p;
-		*(HWND__**)((byte*)p + WindowHandleOffset) = h;
+		AttachWindow(NewWindow(pParentWnd == null ? null : Hwnd(pParentWnd), (int)lpszTemplateName, 0u), p);
 		return UpdateData((CWnd*)p, 0);
 	}
 
@@ -366,8 +366,7 @@ internal unsafe partial class Module1
 		return 1;
 	}
 
-	// The dialog's control of that id, made when the dialog has none yet; a control object not yet
-	// attached is attached to it and subclassed.
+	// The dialog's control of that id, made if missing; a control object not yet attached is attached and subclassed.
 	private static Window GetControl(CDataExchange* pDX, int nIDC, CWnd* pControl)
 	{
 		HWND__* dialog = Hwnd(pDX->m_pDlgWnd);
@@ -375,8 +374,7 @@ internal unsafe partial class Module1
 		h = h == null ? NewWindow(dialog, nIDC, 0u) : h;
 		if (pControl != null && Hwnd(pControl) == null)
 		{
-			Win(h).Object = pControl;
-			*(HWND__**)((byte*)pControl + WindowHandleOffset) = h;
+			AttachWindow(h, pControl);
 			if (Virtual(pControl, 2) != null)
 			{
 				Call(Virtual(pControl, 2), pControl);
@@ -479,7 +477,7 @@ internal unsafe partial class Module1
 		return !Win(dialog).Ended;
 	}
 
-	// The ActiveX controls are not here: the method called on the control is printed.
+	// The ActiveX controls are not here: the call is printed.
 	internal static void CallReportControl(CWnd* p, int dwDispID, int wFlags, int vtRet, int pvRet, int pbParamInfo)
 	{
 		Console.WriteLine("[" + Win(Hwnd(p)).Id + "] method " + dwDispID);
@@ -529,7 +527,6 @@ internal unsafe partial class Module1
 
 	internal static int SetDcBackgroundMode(CDC* p, int nBkMode)
 	{
-		// A device context is its background mode.
 		int[] dc = (int[])GdiObject(*(HDC__**)((byte*)p + DcHandleOffset));
 		int previous = dc[0];
 		dc[0] = nBkMode;
@@ -544,7 +541,7 @@ internal unsafe partial class Module1
 
 	internal static HINSTANCE__* AfxFindResourceHandle(sbyte* lpszName, sbyte* lpszType)
 	{
-		// The program is one module, loaded at Win32's default image base.
+		// The program's one module, at Win32's default image base.
 		return (HINSTANCE__*)4194304;
 	}
 
@@ -613,6 +610,7 @@ internal unsafe partial class Module1
 		return h == null ? 0 : DeleteObject(h);
 	}
 
+	// Copies nothing, but needs both device contexts.
 	internal static int StretchBlt(HDC__* hdcDest, int xDest, int yDest, int wDest, int hDest, HDC__* hdcSrc, int xSrc, int ySrc, int wSrc, int hSrc, uint rop)
 	{
 		return GdiObject(hdcDest) is int[] && GdiObject(hdcSrc) is int[] ? 1 : 0;
@@ -620,6 +618,6 @@ internal unsafe partial class Module1
 
 	internal static int BitBlt(HDC__* hdc, int x, int y, int cx, int cy, HDC__* hdcSrc, int x1, int y1, uint rop)
 	{
-		return GdiObject(hdc) is int[] && GdiObject(hdcSrc) is int[] ? 1 : 0;
+		return StretchBlt(hdc, x, y, cx, cy, hdcSrc, x1, y1, cx, cy, rop);
 	}
 }

@@ -15,36 +15,31 @@ public unsafe class ComTests
 	{
 		NativeValue first, second;
 		ConstructBstr(&first, Text);
-		Assert.True(GetBstrAnsi(&first) == GetBstrAnsi(&first) && new string(GetBstrAnsi(&first)) == "report");
+		sbyte* ansi = GetBstrAnsi(&first);
 		NativeValue.CopyFrom(&second, &first);
-		int* count = (int*)(*(byte**)&second + 8);
-		Assert.True(*(void**)&first == *(void**)&second && *count == 2);
+		int* count = (int*)(*(byte**)&first + 8);
+		Assert.True(new string(ansi) == "report" && GetBstrAnsi(&second) == ansi && *count == 2);
 		NativeValue.Release(&first);
-		Assert.True(*(void**)&first == null && *count == 1);
-		Assert.Equal(0u, ReleaseBstrData(*(NativeValue.Data_t**)&second));
+		Assert.True(*(void**)&first == null && *count == 1 && ReleaseBstrData(*(NativeValue.Data_t**)&second) == 0);
 	}
 
 	[Fact]
 	public void VariantHoldsTextBoolOrShortAndComErrorRebasesItsCode()
 	{
-		_variant_t v;
-		short* type = (short*)&v, value = type + 4;
-		ConstructVariant(&v, true);
-		AssignVariant(&v, 5);
-		Assert.Equal(new short[] { 11, -1 }, new[] { *type, *value });
-		ConstructVariant(&v, Text);
-		Assert.Equal("report", Marshal.PtrToStringBSTR(*(IntPtr*)value));
-		AssignVariant(&v, 7);
-		AssignVariant(&v, 9);
-		Assert.Equal(new short[] { 2, 9 }, new[] { *type, *value });
-		AssignVariant(&v, Text);
-		ClearVariant(&v);
-		ConstructVariant(&v);
-		Assert.Equal(0, *type);
-		int* error = stackalloc int[] { 0, unchecked((int)0x80040205), 0, 0 };
-		Assert.Equal(5, GetComErrorCode((_com_error*)error));
-		error[1] = unchecked((int)0x80004005);
-		Assert.Equal(0, GetComErrorCode((_com_error*)error));
+		short* v = stackalloc short[8];
+		ConstructVariant((_variant_t*)v, true);
+		AssignVariant((_variant_t*)v, 5);
+		Assert.True(v[0] == 11 && v[4] == -1);
+		ConstructVariant((_variant_t*)v, Text);
+		Assert.Equal("report", Marshal.PtrToStringBSTR(*(IntPtr*)(v + 4)));
+		AssignVariant((_variant_t*)v, 7);
+		AssignVariant((_variant_t*)v, 9);
+		Assert.True(v[0] == 2 && v[4] == 9);
+		AssignVariant((_variant_t*)v, Text);
+		ClearVariant((_variant_t*)v);
+		ConstructVariant((_variant_t*)v);
+		int* error = stackalloc int[] { 0, unchecked((int)0x80040205), 0, unchecked((int)0x80004005) };
+		Assert.True(v[0] == 0 && GetComErrorCode((_com_error*)error) == 5 && GetComErrorCode((_com_error*)(error + 2)) == 0);
 	}
 
 	[Fact]
@@ -64,28 +59,20 @@ public unsafe class ComTests
 	}
 
 	[Fact]
-	public void CStringAndCStringArrayCompareCopyResetAndBoundTheirElements()
+	public void CStringsCompareCopyAndResetArraysBoundTheirElementsAndDirectoriesAreMadeOnce()
 	{
 		NativeSlot first, second;
 		*(void**)&first = null;
 		SetString(&first, "report");
 		NativeSlot.CopyFrom(&second, &first);
-		Assert.True(StringEquals(&first, &second) && StringEquals(&second, Text) && *(void**)&first != *(void**)&second);
-		Assert.True(StringNotEquals(&first, (sbyte*)Marshal.StringToHGlobalAnsi("other")));
+		Assert.True(StringEquals(&first, &second) && StringEquals(&second, Text) && StringNotEquals(&first, Text + 1) && *(void**)&first != *(void**)&second);
 		NativeSlot.Reset(&second);
-		Assert.True(*(void**)&second == null);
 		int* array = stackalloc int[] { 0, 4096, 3 };
-		Assert.True(GetArrayCount((CStringArray*)array) == 3 && GetArrayItemAddress((CStringArray*)array, 2) == (NativeSlot*)4104);
+		Assert.True(*(void**)&second == null && GetArrayCount((CStringArray*)array) == 3 && GetArrayItemAddress((CStringArray*)array, 2) == (NativeSlot*)4104);
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, 3));
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, -1));
-	}
-
-	[Fact]
-	public void CreateDirectoryMakesTheDirectoryOnce()
-	{
 		string path = Path.GetTempPath() + Guid.NewGuid();
 		sbyte* name = (sbyte*)Marshal.StringToHGlobalAnsi(path);
-		Assert.Equal(new[] { 1, 0 }, new[] { CreateDirectory(name, null), CreateDirectory(name, null) });
-		Assert.True(Directory.Exists(path));
+		Assert.True(CreateDirectory(name, null) == 1 && CreateDirectory(name, null) == 0 && Directory.Exists(path));
 	}
 }

@@ -8,49 +8,33 @@ using static Module1;
 
 public unsafe class DialogTests
 {
-	private static CDialog* MainDialog()
+	private static byte* SkinButton(int id, uint style, void* dialog = null)
 	{
-		return OpenDialog(ConstructReportDialog((CReportViewDlg*)@new(1412u)));
-	}
-
-	private static int Send(void* control, uint message, uint wParam)
-	{
-		return SendMessageA(Hwnd(control), message, wParam, 0);
+		return Attach(id, style, ConstructSkinButton((CxSkinButton*)@new(280u)), dialog);
 	}
 
 	[Fact]
-	public void MainDialogOpensOnTodaySwallowsMovesAndRightClicksAndGivesItsIcon()
+	public void DialogsOpenOnTodaySwallowMovesAndRightClicksAndGiveTheIconAndTheSharedBrush()
 	{
-		CDialog* p = MainDialog();
-		Assert.Equal(Day(0), Win(GetDlgItem(Hwnd(p), 1003)).Text);
+		CReportViewDlg* p = (CReportViewDlg*)Open(ConstructReportDialog((CReportViewDlg*)@new(1412u)));
 		ReleaseCapture();
 		Send(p, 274, 61458);
-		Assert.True(GetCapture() == null);
-		foreach (uint message in new uint[] { 516, 517, 513 })
-		{
-			tagMSG msg = new tagMSG { message = message };
-			Assert.Equal(message == 513 ? 0 : 1, ReportPreTranslateMessage((CReportViewDlg*)p, &msg));
-		}
-		Assert.Equal(128, GdiObject((void*)Send(p, 55, 0)));
-	}
-
-	[Fact]
-	public void EveryDialogGivesItsControlsTheSharedBrushWithTransparentText()
-	{
-		foreach (CDialog* dialog in new[] { MainDialog(), OpenDialog(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null)), OpenDialog(ConstructMessageDialog((MessageDlg*)@new(120u), null)) })
+		tagMSG* msg = stackalloc[] { new tagMSG { message = 516 }, new tagMSG { message = 517 }, new tagMSG { message = 513 } };
+		Assert.True(ReportPreTranslateMessage(p, msg) + ReportPreTranslateMessage(p, msg + 1) == 2 && ReportPreTranslateMessage(p, msg + 2) == 0);
+		Assert.True(GetCapture() == null && Win(GetDlgItem(Hwnd(p), 1003)).Text == Day(0) && (int)GdiObject((void*)Send(p, 55, 0)) == 128);
+		foreach (byte* dialog in new[] { (byte*)p, Open(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null)), Open(ConstructMessageDialog((MessageDlg*)@new(120u), null)) })
 		{
 			HDC__* dc = GetDC(null);
-			Assert.Equal(0xF7F7F7u, GdiObject((void*)SendMessageA(Hwnd(dialog), 312, (uint)dc, (int)Hwnd(dialog))));
-			Assert.Equal(1, ((int[])GdiObject(dc))[0]);
+			Assert.True((uint)GdiObject((void*)Send(dialog, 312, (uint)dc, (int)Hwnd(dialog))) == 0xF7F7F7u && ((int[])GdiObject(dc))[0] == 1);
 		}
 	}
 
 	[Fact]
 	public void EnterpriseCallsTheReportControlOnlyWhileRefreshIsHiddenAndOnlyOkCloses()
 	{
-		CDialog* p = OpenDialog(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null));
+		byte* p = Open(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null));
 		Assert.Equal("", Run("", () => Send(p, 273, 1014)));
-		Win(*(HWND__**)((byte*)p + 984)).Visible = false;
+		Win(*(HWND__**)(p + 984)).Visible = false;
 		Assert.Equal("[1011] method 2\n", Run("", () => Send(p, 273, 1014)));
 		int result = 0;
 		Run("click 2\nclick 1\n", () => result = DoModal((CDialog*)ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null)));
@@ -60,56 +44,43 @@ public unsafe class DialogTests
 	[Fact]
 	public void SkinButtonsCheckAsPushCheckboxOrRadioAndClearTheirFlags()
 	{
-		CDialog* dialog = OpenDialog(@new(116u));
-		byte*[] buttons = new byte*[4];
-		for (int i = 0; i < 4; i++)
-		{
-			buttons[i] = (byte*)Attach(i, new uint[] { 0, 9, 9, 3 }[i], ConstructSkinButton((CxSkinButton*)@new(280u)), dialog);
-		}
-		Assert.Equal(new[] { 0, 4, 2, 11 }, new[] { *(int*)(buttons[0] + 88), *(int*)(buttons[1] + 88), *(int*)(buttons[3] + 88), GetWindowLongA(Hwnd(buttons[3]), -16) });
-		Send(buttons[0], 241, 1);
-		Send(buttons[2], 241, 1);
-		Send(buttons[1], 241, 1);
-		Assert.Equal(new[] { 0, 1, 0 }, new[] { Send(buttons[0], 240, 0), Send(buttons[1], 240, 0), Send(buttons[2], 240, 0) });
-		Send(buttons[2], 256, 32);
-		Send(buttons[3], 256, 32);
-		Assert.Equal(new[] { 0, 1, 1 }, new[] { Send(buttons[1], 240, 0), Send(buttons[2], 240, 0), Send(buttons[3], 240, 0) });
-		Send(buttons[3], 256, 32);
-		buttons[3][92] = 1;
-		Send(buttons[3], 675, 0);
-		Send(buttons[3], 513, 0);
-		buttons[3][93] = 1;
-		Send(buttons[3], 8, 0);
-		Assert.Equal(new[] { 0, 0, 0 }, new[] { Send(buttons[3], 240, 0), buttons[3][92], buttons[3][93] });
+		byte* push = SkinButton(1, 0), radio = SkinButton(2, 9, Win(GetParent(Hwnd(push))).Object), other = SkinButton(3, 9, Win(GetParent(Hwnd(push))).Object), check = SkinButton(4, 3);
+		Assert.Equal(new[] { 0, 4, 2, 11 }, new[] { push[88], radio[88], check[88], GetWindowLongA(Hwnd(check), -16) });
+		Send(push, 241, 1);
+		Send(other, 241, 1);
+		Send(radio, 241, 1);
+		Send(check, 256, 32);
+		Assert.Equal(new[] { 0, 1, 0, 1 }, new[] { Send(push, 240, 0), Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0) });
+		Send(other, 256, 32);
+		Send(check, 256, 32);
+		check[92] = 1;
+		Send(check, 675, 0);
+		Send(check, 513, 0);
+		check[93] = 1;
+		Send(check, 8, 0);
+		Assert.Equal(new[] { 0, 1, 0, 0, 0 }, new[] { Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0), check[92], check[93] });
 		Assert.True(GetCapture() == null);
 	}
 
 	[Fact]
-	public void LoadSkinBitmapsClampsItsModesAndShapesTheButtonToTheMask()
+	public void SkinBitmapsShapeTheButtonAndControlsCopyEnableAndCount()
 	{
 		Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-		byte* button = (byte*)Attach(1, 0, ConstructSkinButton((CxSkinButton*)@new(280u)));
+		byte* button = SkinButton(1, 0);
 		Window window = Win(Hwnd(button));
 		LoadSkinBitmaps((CxSkinButton*)button, 10, 0, 0, 0, 0, 11, 7, 1, -3);
-		Assert.True(*(void**)(button + 212) != null && *(void**)(button + 228) != null && *(void**)(button + 220) == null);
-		Assert.Equal(new[] { 2, 0, 0, 5 }, new[] { *(short*)(button + 276), *(short*)(button + 260), window.Width, window.Region.Sum(r => (r[2] - r[0]) * (r[3] - r[1])) });
+		Assert.True(*(int*)(button + 212) != 0 && *(int*)(button + 228) != 0 && *(int*)(button + 220) == 0);
+		Assert.Equal(new[] { 2, 0, 0, 5 }, new[] { button[276], button[260], window.Width, window.Region.Sum(r => (r[2] - r[0]) * (r[3] - r[1])) });
 		LoadSkinBitmaps((CxSkinButton*)button, 10, 0, 0, 0, 0, 11, -1, 1, 2);
-		Assert.Equal(new[] { 0, 2, 5, 2 }, new[] { *(short*)(button + 276), *(short*)(button + 260), window.Width, window.Height });
-	}
-
-	[Fact]
-	public void ControlsCopyBetweenTwoDcsEnableAndCountTheirItems()
-	{
+		Assert.Equal(new[] { 0, 2, 5, 2 }, new[] { button[276], button[260], window.Width, window.Height });
 		CDC* target = DcFromHandle(GetDC(null)), source = DcFromHandle(GetDC(null));
 		Assert.Equal(new[] { 1, 0, 1, 0 }, new[] { StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0), StretchCopy(target, 0, 0, 2, 2, null, 0, 0, 1, 1, 0),
 			BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), BlockCopy(target, 0, 0, 1, 1, null, 0, 0, 0) });
-		CComboBox* combo = (CComboBox*)Attach(5, 0, @new(84u));
-		DisableWindowOn((CWnd*)combo);
-		Assert.False(Win(Hwnd(combo)).Enabled);
-		EnableWindowOn((CWnd*)combo);
-		Assert.True(Win(Hwnd(combo)).Enabled);
-		SendMessageA(Hwnd(combo), 323, 0, (int)Marshal.StringToHGlobalAnsi("a"));
-		SendMessageA(Hwnd(combo), 323, 0, (int)Marshal.StringToHGlobalAnsi("b"));
-		Assert.Equal(2, GetComboItemCount(combo));
+		DisableWindowOn((CWnd*)button);
+		bool disabled = !window.Enabled;
+		EnableWindowOn((CWnd*)button);
+		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("a"));
+		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("b"));
+		Assert.True(disabled && window.Enabled && GetComboItemCount((CComboBox*)button) == 2);
 	}
 }

@@ -1,12 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 using Xunit;
 using static Module1;
 
-// Runs the program on events, through Main or as a process, in a new working directory with
-// records of status 0 to 4 today and of one status 3, 20, 300 and 400 days ago.
+// Runs the program on events, in this process or its own, in a new working directory with records
+// of status 0 to 4 today and of one status 3, 20, 300 and 400 days ago.
 internal static unsafe class Fixture
 {
 	internal static string Day(int offset)
@@ -27,16 +29,14 @@ internal static unsafe class Fixture
 			insert.Parameters.AddWithValue("@day", Day(day));
 			insert.Parameters.AddWithValue("@status", status);
 			insert.Parameters.AddWithValue("@text", text);
-			if (database)
-			{
-				insert.ExecuteNonQuery();
-			}
-			else
-			{
-				File.AppendAllText("Reports/" + Day(day).Replace("-", "") + ".txt", status + "\t" + text + "\n");
-			}
+			insert.ExecuteNonQuery();
+			File.AppendAllText("Reports/" + Day(day).Replace("-", "") + ".txt", status + "\t" + text + "\n");
 		}
 		connection.Close();
+		if (database)
+		{
+			Directory.Delete("Reports", true);
+		}
 		File.WriteAllText("ReportView.ini", "[Settings]\nDatabase=" + (database ? "reports.db" : "") + "\n");
 	}
 
@@ -65,27 +65,27 @@ internal static unsafe class Fixture
 
 	internal static void AssertInOrder(string output, params string[] parts)
 	{
-		int at = 0;
-		foreach (string part in parts)
-		{
-			at = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(at >= 0, "missing in order: " + part + "\nin:\n" + output);
-			at += part.Length;
-		}
+		Assert.Matches("(?s)" + string.Join(".*", parts.Select(Regex.Escape)), output);
 	}
 
-	internal static CDialog* OpenDialog(void* p)
+	internal static byte* Open(void* dialog)
 	{
-		CreateDialog((CDialog*)p, *(uint*)((byte*)p + 88), null);
-		return (CDialog*)p;
+		CreateDialog((CDialog*)dialog, *(uint*)((byte*)dialog + 88), null);
+		return (byte*)dialog;
 	}
 
-	internal static void* Attach(int id, uint style, void* control, CDialog* dialog = null)
+	// Gives the dialog, or a new plain one, a control of that id and style.
+	internal static byte* Attach(int id, uint style, void* control, void* dialog = null)
 	{
-		dialog = dialog != null ? dialog : OpenDialog(@new(116u));
+		dialog = dialog != null ? dialog : Open(@new(116u));
 		NewWindow(Hwnd(dialog), id, style);
 		CDataExchange dx = new CDataExchange { m_pDlgWnd = (CWnd*)dialog };
 		DDX_Control(&dx, id, (CWnd*)control);
-		return control;
+		return (byte*)control;
+	}
+
+	internal static int Send(void* control, uint message, uint wParam, int lParam = 0)
+	{
+		return SendMessageA(Hwnd(control), message, wParam, lParam);
 	}
 }
