@@ -1,42 +1,42 @@
 // Stand-in for the Win32, MFC, ATL, comutil and MSXML types the program uses, in their 32-bit layouts.
 using System.Runtime.InteropServices;
 
-/// <summary>Win32's window handle.</summary>
+/// <summary>Win32's HWND.</summary>
 internal struct HWND__
 {
 }
 
-/// <summary>Win32's device-context handle.</summary>
+/// <summary>Win32's HDC.</summary>
 internal struct HDC__
 {
 }
 
-/// <summary>Win32's brush handle.</summary>
+/// <summary>Win32's HBRUSH.</summary>
 internal struct HBRUSH__
 {
 }
 
-/// <summary>Win32's icon handle.</summary>
+/// <summary>Win32's HICON.</summary>
 internal struct HICON__
 {
 }
 
-/// <summary>Win32's bitmap handle.</summary>
+/// <summary>Win32's HBITMAP.</summary>
 internal struct HBITMAP__
 {
 }
 
-/// <summary>Win32's region handle.</summary>
+/// <summary>Win32's HRGN.</summary>
 internal struct HRGN__
 {
 }
 
-/// <summary>Win32's module handle.</summary>
+/// <summary>Win32's HINSTANCE.</summary>
 internal struct HINSTANCE__
 {
 }
 
-/// <summary>Win32's notification header: sender, its id and the code.</summary>
+/// <summary>Win32's NMHDR.</summary>
 internal unsafe struct tagNMHDR
 {
 	public HWND__* hwndFrom;
@@ -44,7 +44,7 @@ internal unsafe struct tagNMHDR
 	public int code;
 }
 
-/// <summary>Win32's queued message.</summary>
+/// <summary>Win32's MSG.</summary>
 internal unsafe struct tagMSG
 {
 	public HWND__* hwnd;
@@ -53,7 +53,7 @@ internal unsafe struct tagMSG
 	public int lParam;
 }
 
-/// <summary>Win32's BITMAP, as GetObjectA fills it.</summary>
+/// <summary>Win32's BITMAP.</summary>
 internal unsafe struct tagBITMAP
 {
 	public int bmType;
@@ -75,18 +75,18 @@ internal struct _SECURITY_ATTRIBUTES
 {
 }
 
-/// <summary>OLE's VARIANT: the type at offset 0, the value at 8.</summary>
+/// <summary>OLE's VARIANT.</summary>
 internal struct tagVARIANT
 {
 }
 
-/// <summary>comutil's _variant_t, a VARIANT.</summary>
+/// <summary>comutil's _variant_t.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _variant_t
 {
 }
 
-/// <summary>comutil's _com_error: its HRESULT at offset 4.</summary>
+/// <summary>comutil's _com_error.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _com_error
 {
@@ -112,25 +112,25 @@ internal struct CRuntimeClass
 {
 }
 
-/// <summary>MFC's message map: an index into the stand-in's table of maps.</summary>
+/// <summary>MFC's message map.</summary>
 internal struct AFX_MSGMAP
 {
 }
 
-/// <summary>MFC's CDataExchange: the direction and the dialog.</summary>
+/// <summary>MFC's CDataExchange.</summary>
 internal unsafe struct CDataExchange
 {
 	public int m_bSaveAndValidate;
 	public CWnd* m_pDlgWnd;
 }
 
-/// <summary>MFC's CWnd: the class table at offset 0, the window handle at 32.</summary>
+/// <summary>MFC's CWnd.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 84)]
 internal struct CWnd
 {
 }
 
-/// <summary>MFC's CDialog: its template id at offset 88, its parent at 104.</summary>
+/// <summary>MFC's CDialog.</summary>
 internal struct CDialog
 {
 }
@@ -145,62 +145,62 @@ internal struct CWinApp
 {
 }
 
-/// <summary>MFC's CDC: the device context at offset 4.</summary>
+/// <summary>MFC's CDC.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct CDC
 {
 }
 
-/// <summary>MFC's CGdiObject: the handle at offset 4.</summary>
+/// <summary>MFC's CGdiObject.</summary>
 internal struct CGdiObject
 {
 }
 
-/// <summary>MFC's CBitmap, a CGdiObject.</summary>
+/// <summary>MFC's CBitmap.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct CBitmap
 {
 }
 
-/// <summary>MFC's CStringArray: the buffer at offset 4, the count at 8.</summary>
+/// <summary>MFC's CStringArray.</summary>
 internal struct CStringArray
 {
 }
 
-/// <summary>comutil's smart pointer to an IXMLDOMNode.</summary>
+/// <summary>comutil's IXMLDOMNodePtr.</summary>
 internal struct MsxmlNodeHolder
 {
 }
 
-/// <summary>comutil's smart pointer to an IXMLDOMNodeList.</summary>
+/// <summary>comutil's IXMLDOMNodeListPtr.</summary>
 internal struct NodeListHolder
 {
 }
 
-/// <summary>comutil's smart pointer to an IXMLDOMNamedNodeMap.</summary>
+/// <summary>comutil's IXMLDOMNamedNodeMapPtr.</summary>
 internal struct AttrMapHolder
 {
 }
 
-/// <summary>comutil's smart pointer to an IXMLDOMElement.</summary>
+/// <summary>comutil's IXMLDOMElementPtr.</summary>
 internal struct ElementHolder
 {
 }
 
-/// <summary>comutil's smart pointer to an IXMLDOMDocument2.</summary>
+/// <summary>comutil's IXMLDOMDocument2Ptr.</summary>
 internal struct DocumentHolder
 {
 }
 
 namespace ATL
 {
-	/// <summary>ATL's CTime: seconds since 1970.</summary>
+	/// <summary>ATL's CTime.</summary>
 	internal struct CTime
 	{
 		public long m_time;
 	}
 
-	/// <summary>ATL's CSimpleStringT, the base of CString: a pointer to its characters.</summary>
+	/// <summary>ATL's CSimpleStringT.</summary>
 		internal struct TextSource
 	{
 	}

@@ -14,8 +14,7 @@ public unsafe class ComTests
 	public void BstrCachesItsAnsiCopyAndSharesItsBlockUntilTheLastRelease()
 	{
 		NativeValue first, second;
-		ConstructBstr(&first, Text);
-		sbyte* ansi = GetBstrAnsi(&first);
+		sbyte* ansi = GetBstrAnsi(ConstructBstr(&first, Text));
 		NativeValue.CopyFrom(&second, &first);
 		int* count = (int*)(*(byte**)&first + 8);
 		Assert.True(new string(ansi) == "report" && GetBstrAnsi(&second) == ansi && *count == 2);
@@ -27,19 +26,15 @@ public unsafe class ComTests
 	public void VariantHoldsTextBoolOrShortAndComErrorRebasesItsCode()
 	{
 		short* v = stackalloc short[8];
-		ConstructVariant((_variant_t*)v, true);
-		AssignVariant((_variant_t*)v, 5);
+		AssignVariant(ConstructVariant((_variant_t*)v, true), 5);
 		Assert.True(v[0] == 11 && v[4] == -1);
-		ConstructVariant((_variant_t*)v, Text);
-		Assert.Equal("report", Marshal.PtrToStringBSTR(*(IntPtr*)(v + 4)));
-		AssignVariant((_variant_t*)v, 7);
-		AssignVariant((_variant_t*)v, 9);
+		AssignVariant(AssignVariant(ConstructVariant((_variant_t*)v, Text), 7), 9);
 		Assert.True(v[0] == 2 && v[4] == 9);
 		AssignVariant((_variant_t*)v, Text);
+		Assert.Equal("report", Marshal.PtrToStringBSTR(*(IntPtr*)(v + 4)));
 		ClearVariant((_variant_t*)v);
-		ConstructVariant((_variant_t*)v);
 		int* error = stackalloc int[] { 0, unchecked((int)0x80040205), 0, unchecked((int)0x80004005) };
-		Assert.True(v[0] == 0 && GetComErrorCode((_com_error*)error) == 5 && GetComErrorCode((_com_error*)(error + 2)) == 0);
+		Assert.True(v[0] == 0 && *(short*)ConstructVariant((_variant_t*)(v + 1)) == 0 && GetComErrorCode((_com_error*)error) == 5 && GetComErrorCode((_com_error*)(error + 2)) == 0);
 	}
 
 	[Fact]
@@ -50,12 +45,10 @@ public unsafe class ComTests
 			() => GetElementPointer((ElementHolder*)slot), () => GetDocumentPointer((DocumentHolder*)slot), () => HasNodeList((NodeListHolder*)slot, 1),
 			() => ClearElement((ElementHolder*)slot, 1), () => ClearDocument((DocumentHolder*)slot, 1) })
 		{
-			Assert.Equal(unchecked((int)0x80004003), Assert.Throws<COMException>(call).ErrorCode);
+			Assert.Equal(-2147467261, Assert.Throws<COMException>(call).ErrorCode);
 		}
 		*slot = slot;
-		Assert.True(HasNodeList((NodeListHolder*)slot, 0) && GetNodePointer((MsxmlNodeHolder*)slot) == slot);
-		ClearElement((ElementHolder*)slot, 0);
-		Assert.False(HasNodeList((NodeListHolder*)slot, 0));
+		Assert.True(HasNodeList((NodeListHolder*)slot, 0) && GetNodePointer((MsxmlNodeHolder*)slot) == slot && !HasNodeList((NodeListHolder*)ClearElement((ElementHolder*)slot, 0), 0));
 	}
 
 	[Fact]
@@ -71,8 +64,7 @@ public unsafe class ComTests
 		Assert.True(*(void**)&second == null && GetArrayCount((CStringArray*)array) == 3 && GetArrayItemAddress((CStringArray*)array, 2) == (NativeSlot*)4104);
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, 3));
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, -1));
-		string path = Path.GetTempPath() + Guid.NewGuid();
-		sbyte* name = (sbyte*)Marshal.StringToHGlobalAnsi(path);
-		Assert.True(CreateDirectory(name, null) == 1 && CreateDirectory(name, null) == 0 && Directory.Exists(path));
+		sbyte* path = (sbyte*)Marshal.StringToHGlobalAnsi(Path.GetTempPath() + Guid.NewGuid());
+		Assert.True(CreateDirectory(path, null) == 1 && CreateDirectory(path, null) == 0 && Directory.Exists(new string(path)));
 	}
 }

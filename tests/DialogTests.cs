@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -21,7 +20,7 @@ public unsafe class DialogTests
 		Send(p, 274, 61458);
 		tagMSG* msg = stackalloc[] { new tagMSG { message = 516 }, new tagMSG { message = 517 }, new tagMSG { message = 513 } };
 		Assert.True(ReportPreTranslateMessage(p, msg) + ReportPreTranslateMessage(p, msg + 1) == 2 && ReportPreTranslateMessage(p, msg + 2) == 0);
-		Assert.True(GetCapture() == null && Win(GetDlgItem(Hwnd(p), 1003)).Text == Day(0) && (int)GdiObject((void*)Send(p, 55, 0)) == 128);
+		Assert.True(GetCapture() == null && Win(GetDlgItem(Hwnd(p), 1003)).Text == System.DateTime.Today.ToString("yyyy-MM-dd") && (int)GdiObject((void*)Send(p, 55, 0)) == 128);
 		foreach (byte* dialog in new[] { (byte*)p, Open(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null)), Open(ConstructMessageDialog((MessageDlg*)@new(120u), null)) })
 		{
 			HDC__* dc = GetDC(null);
@@ -45,12 +44,11 @@ public unsafe class DialogTests
 	public void SkinButtonsCheckAsPushCheckboxOrRadioAndClearTheirFlags()
 	{
 		byte* push = SkinButton(1, 0), radio = SkinButton(2, 9, Win(GetParent(Hwnd(push))).Object), other = SkinButton(3, 9, Win(GetParent(Hwnd(push))).Object), check = SkinButton(4, 3);
-		Assert.Equal(new[] { 0, 4, 2, 11 }, new[] { push[88], radio[88], check[88], GetWindowLongA(Hwnd(check), -16) });
 		Send(push, 241, 1);
 		Send(other, 241, 1);
 		Send(radio, 241, 1);
 		Send(check, 256, 32);
-		Assert.Equal(new[] { 0, 1, 0, 1 }, new[] { Send(push, 240, 0), Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0) });
+		Assert.Equal(new[] { 0, 4, 2, 11, 0, 1, 0, 1 }, new[] { push[88], radio[88], check[88], GetWindowLongA(Hwnd(check), -16), Send(push, 240, 0), Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0) });
 		Send(other, 256, 32);
 		Send(check, 256, 32);
 		check[92] = 1;
@@ -65,22 +63,20 @@ public unsafe class DialogTests
 	[Fact]
 	public void SkinBitmapsShapeTheButtonAndControlsCopyEnableAndCount()
 	{
-		Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+		Directory.SetCurrentDirectory(System.AppDomain.CurrentDomain.BaseDirectory);
 		byte* button = SkinButton(1, 0);
 		Window window = Win(Hwnd(button));
 		LoadSkinBitmaps((CxSkinButton*)button, 10, 0, 0, 0, 0, 11, 7, 1, -3);
 		Assert.True(*(int*)(button + 212) != 0 && *(int*)(button + 228) != 0 && *(int*)(button + 220) == 0);
 		Assert.Equal(new[] { 2, 0, 0, 5 }, new[] { button[276], button[260], window.Width, window.Region.Sum(r => (r[2] - r[0]) * (r[3] - r[1])) });
 		LoadSkinBitmaps((CxSkinButton*)button, 10, 0, 0, 0, 0, 11, -1, 1, 2);
-		Assert.Equal(new[] { 0, 2, 5, 2 }, new[] { button[276], button[260], window.Width, window.Height });
 		CDC* target = DcFromHandle(GetDC(null)), source = DcFromHandle(GetDC(null));
-		Assert.Equal(new[] { 1, 0, 1, 0 }, new[] { StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0), StretchCopy(target, 0, 0, 2, 2, null, 0, 0, 1, 1, 0),
-			BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), BlockCopy(target, 0, 0, 1, 1, null, 0, 0, 0) });
 		DisableWindowOn((CWnd*)button);
 		bool disabled = !window.Enabled;
 		EnableWindowOn((CWnd*)button);
 		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("a"));
 		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("b"));
-		Assert.True(disabled && window.Enabled && GetComboItemCount((CComboBox*)button) == 2);
+		Assert.Equal(new[] { 0, 2, 5, 2, 1, 0, 1, 0, 1, 2 }, new[] { button[276], button[260], window.Width, window.Height, StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0),
+			StretchCopy(target, 0, 0, 2, 2, null, 0, 0, 1, 1, 0), BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), BlockCopy(target, 0, 0, 1, 1, null, 0, 0, 0), disabled && window.Enabled ? 1 : 0, GetComboItemCount((CComboBox*)button) });
 	}
 }

@@ -3,48 +3,44 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 using static Module1;
 
-// Runs the program on events, in this process or its own, in a new working directory with records
-// of status 0 to 4 today and of one status 3, 20, 300 and 400 days ago.
+// Runs the program on events, in this process or its own, on the records of res/files or res/db:
+// status 0 to 4 on 2020-01-10, and one status 3, 20, 300 and 400 days before it.
 internal static unsafe class Fixture
 {
-	internal static string Day(int offset)
+	/// <summary>Events that also take "text ID TEXT", which sets a window's text with no notification.</summary>
+	private sealed class Events : StringReader
 	{
-		return DateTime.Today.AddDays(offset).ToString("yyyy-MM-dd");
+		public Events(string events) : base(events)
+		{
+		}
+
+		public override string ReadLine()
+		{
+			string[] line = base.ReadLine()?.Split(' ');
+			if (line?[0] != "text")
+			{
+				return line == null ? null : string.Join(" ", line);
+			}
+			Windows.FindLast(window => window?.Id == int.Parse(line[1])).Text = line[2];
+			return ReadLine();
+		}
 	}
 
-	internal static void MakeRecords(bool database)
+	internal static void UseRecords(string folder, string database = "")
 	{
 		CleanupReport(null);
-		Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.GetTempPath() + Guid.NewGuid() + "/Reports").Parent.FullName);
-		var connection = new SqliteConnection("Data Source=reports.db");
-		connection.Open();
-		new SqliteCommand(File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/Report.sql"), connection).ExecuteNonQuery();
-		foreach (var (day, status, text) in new[] { (0, 0, "zero"), (0, 1, "one"), (0, 2, "two"), (0, 3, "three"), (0, 4, "four"), (-3, 4, "week"), (-20, 2, "month"), (-300, 3, "year"), (-400, 1, "old") })
-		{
-			var insert = new SqliteCommand("INSERT INTO Report VALUES (@day, @status, @text)", connection);
-			insert.Parameters.AddWithValue("@day", Day(day));
-			insert.Parameters.AddWithValue("@status", status);
-			insert.Parameters.AddWithValue("@text", text);
-			insert.ExecuteNonQuery();
-			File.AppendAllText("Reports/" + Day(day).Replace("-", "") + ".txt", status + "\t" + text + "\n");
-		}
-		connection.Close();
-		if (database)
-		{
-			Directory.Delete("Reports", true);
-		}
-		File.WriteAllText("ReportView.ini", "[Settings]\nDatabase=" + (database ? "reports.db" : "") + "\n");
+		Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory + "/res/" + folder);
+		File.WriteAllText("ReportView.ini", "[Settings]\nDatabase=" + database + "\n");
 	}
 
 	internal static string Run(string events, Action program = null)
 	{
 		TextWriter standardOutput = Console.Out;
 		StringWriter output = new StringWriter();
-		Console.SetIn(new StringReader(events));
+		Console.SetIn(new Events(events));
 		Console.SetOut(output);
 		(program ?? (() => Main()))();
 		Console.SetOut(standardOutput);

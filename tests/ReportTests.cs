@@ -1,50 +1,45 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Fixture;
 
 public unsafe class ReportTests
 {
-	private static string Today(string prefix)
+	private const string Day = "2020-01-10 0 zero\n2020-01-10 1 one\n2020-01-10 2 two\n2020-01-10 3 three\n2020-01-10 4 four\n[";
+	private const string Week = "2020-01-07 4 week\n", Month = "2019-12-21 2 month\n" + Week;
+
+	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
+	public void MainDialogShowsThePickedDaysRecordsOfTheStatus(string folder, string database)
 	{
-		return prefix + Day(0) + " 0 zero\n" + Day(0) + " 1 one\n" + Day(0) + " 2 two\n" + Day(0) + " 3 three\n" + Day(0) + " 4 four\n[";
+		UseRecords(folder, database);
+		AssertInOrder(Run("text 1003 2020-01-10\nnotify 1003 -753\nclick 1000\nclick 1001\nclick 1008\nclick 1004\ndate 1003 2020-01-07\n"), "[1002] 2020-01-10 0 zero\n[",
+			"[1002] 2020-01-10 1 one\n[", "[1002] 2020-01-10 2 two\n[", "[1002] 2020-01-10 3 three\n[", "[1002] 2020-01-10 4 four\n[", "[1002] " + Week);
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void MainDialogShowsThePickedDaysRecordsOfTheStatus(bool database)
+	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
+	public void EnterpriseReportShowsEveryStatusOfItsDaysInDayOrder(string folder, string database)
 	{
-		MakeRecords(database);
-		AssertInOrder(Run("notify 1003 -753\nclick 1000\nclick 1001\nclick 1008\nclick 1004\ndate 1003 " + Day(-3) + "\n"), "] " + Day(0) + " 0 zero\n[",
-			"] " + Day(0) + " 1 one\n[", "] " + Day(0) + " 2 two\n[", "] " + Day(0) + " 3 three\n[", "] " + Day(0) + " 4 four\n[", "[1002] " + Day(-3) + " 4 week\n");
-	}
-
-	[Theory, InlineData(false), InlineData(true)]
-	public void EnterpriseReportShowsEveryStatusOfItsDaysInDayOrder(bool database)
-	{
-		MakeRecords(database);
-		string week = Day(-3) + " 4 week\n", month = Day(-20) + " 2 month\n" + week;
-		AssertInOrder(Run("click 1005\nclick 1015\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 " + Day(-3) + "\nclick 1\nclick 1005\nnotify 1003 -753\nclick 1\nclick 1005\nnotify 1003 -759\n"),
-			Today("[1011] "), Today("[1011] " + week), Today("[1011] " + month), Today("[1011] " + Day(-300) + " 3 year\n" + month), Today("[1011] "), "[1011] " + week + "[", Today("[1011] "), Today("[1011] "));
+		UseRecords(folder, database);
+		AssertInOrder(Run("click 1005\ntext 1003 2020-01-10\nclick 1015\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 2020-01-07\nclick 1\nclick 1005\ntext 1003 2020-01-10\nnotify 1003 -753\n"),
+			"[1011] " + Day, "[1011] " + Week + Day, "[1011] " + Month + Day, "[1011] 2019-03-16 3 year\n" + Month + Day, "[1011] " + Day, "[1011] " + Week + "[", "[1011] " + Day);
 	}
 
 	[Fact]
 	public void BrokenDatabaseShowsItsErrorInTheMessageDialogWhoseOkClosesIt()
 	{
-		MakeRecords(false);
-		File.WriteAllText("ReportView.ini", "[Settings]\nDatabase=ReportView.ini\n");
+		UseRecords("files", "ReportView.ini");
 		Assert.Equal(2, Regex.Matches(Run("click 1000\nclick 1\nclick 1001\n"), @"\[1009\] \S").Count);
 	}
 
 	[Fact]
 	public void OkAndCancelCloseTheDatabaseAndEndTheProcess()
 	{
-		MakeRecords(true);
-		Run("click 1000\n");
+		UseRecords("db", "reports.db");
+		Run("date 1003 2020-01-10\n");
 		Module1.CleanupReport(null);
 		Assert.Null(Module1.reportConnection);
 		foreach (string exit in new[] { "click 1", "send 0 274 61536 0" })
 		{
-			string output = RunProcess("click 1000\n" + exit + "\nclick 1001\n", out int exitCode);
+			string output = RunProcess("date 1003 2020-01-10\nclick 1000\n" + exit + "\nclick 1001\n", out int exitCode);
 			Assert.True(exitCode == 0 && output.Contains(" 1 one") && !output.Contains(" 2 two"), output);
 		}
 	}
