@@ -81,13 +81,11 @@ internal struct tagVARIANT
 }
 
 /// <summary>comutil's _variant_t.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _variant_t
 {
 }
 
 /// <summary>comutil's _com_error.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _com_error
 {
 }

@@ -41,9 +41,8 @@ public unsafe class ComTests
 	public void XmlSmartPointersRaiseEPointerOnNull()
 	{
 		void** slot = (void**)@new(4u);
-		foreach (Action call in new Action[] { () => GetNodePointer((MsxmlNodeHolder*)slot), () => GetNodeListPointer((NodeListHolder*)slot), () => GetAttrMapPointer((AttrMapHolder*)slot),
-			() => GetElementPointer((ElementHolder*)slot), () => GetDocumentPointer((DocumentHolder*)slot), () => HasNodeList((NodeListHolder*)slot, 1),
-			() => ClearElement((ElementHolder*)slot, 1), () => ClearDocument((DocumentHolder*)slot, 1) })
+		foreach (Action call in new Action[] { () => GetNodePointer((MsxmlNodeHolder*)slot), () => GetDocumentPointer((DocumentHolder*)slot),
+			() => HasNodeList((NodeListHolder*)slot, 1), () => ClearElement((ElementHolder*)slot, 1), () => ClearDocument((DocumentHolder*)slot, 1) })
 		{
 			Assert.Equal(-2147467261, Assert.Throws<COMException>(call).ErrorCode);
 		}

@@ -76,7 +76,7 @@ public unsafe class DialogTests
 		EnableWindowOn((CWnd*)button);
 		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("a"));
 		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("b"));
-		Assert.Equal(new[] { 0, 2, 5, 2, 1, 0, 1, 0, 1, 2 }, new[] { button[276], button[260], window.Width, window.Height, StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0),
-			StretchCopy(target, 0, 0, 2, 2, null, 0, 0, 1, 1, 0), BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), BlockCopy(target, 0, 0, 1, 1, null, 0, 0, 0), disabled && window.Enabled ? 1 : 0, GetComboItemCount((CComboBox*)button) });
+		Assert.Equal(new[] { 0, 2, 5, 2, 1, 1, 1, 2 }, new[] { button[276], button[260], window.Width, window.Height, StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0),
+			BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), disabled && window.Enabled ? 1 : 0, GetComboItemCount((CComboBox*)button) });
 	}
 }

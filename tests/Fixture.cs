@@ -1,9 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
-using Xunit;
 using static Module1;
 
 // Runs the program on events, in this process or its own, on the records of res/files or res/db:
@@ -19,12 +16,12 @@ internal static unsafe class Fixture
 
 		public override string ReadLine()
 		{
-			string[] line = base.ReadLine()?.Split(' ');
-			if (line?[0] != "text")
+			string[] words = base.ReadLine()?.Split(' ');
+			if (words?[0] != "text")
 			{
-				return line == null ? null : string.Join(" ", line);
+				return words == null ? null : string.Join(" ", words);
 			}
-			Windows.FindLast(window => window?.Id == int.Parse(line[1])).Text = line[2];
+			Windows.FindLast(window => window?.Id == int.Parse(words[1])).Text = words[2];
 			return ReadLine();
 		}
 	}
@@ -57,11 +54,6 @@ internal static unsafe class Fixture
 		process.WaitForExit();
 		exitCode = process.ExitCode;
 		return output;
-	}
-
-	internal static void AssertInOrder(string output, params string[] parts)
-	{
-		Assert.Matches("(?s)" + string.Join(".*", parts.Select(Regex.Escape)), output);
 	}
 
 	internal static byte* Open(void* dialog)

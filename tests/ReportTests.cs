@@ -1,9 +1,15 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Fixture;
 
 public unsafe class ReportTests
 {
+	private static void AssertInOrder(string output, params string[] parts)
+	{
+		Assert.Matches("(?s)" + string.Join(".*", parts.Select(Regex.Escape)), output);
+	}
+
 	private const string Day = "2020-01-10 0 zero\n2020-01-10 1 one\n2020-01-10 2 two\n2020-01-10 3 three\n2020-01-10 4 four\n[";
 	private const string Week = "2020-01-07 4 week\n", Month = "2019-12-21 2 month\n" + Week;
 

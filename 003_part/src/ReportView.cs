@@ -46,7 +46,6 @@ internal unsafe partial class Module1
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 672));
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 952));
 		((ATL.CTime*)((byte*)p + 1400))->m_time = GetCurrentTime();
-		// Icon 128 is the program's main icon.
 		*(HICON__**)((byte*)p + 1408) = LoadIconA(AfxFindResourceHandle((sbyte*)128, (sbyte*)14), (sbyte*)128);
 		return p;
 	}
@@ -149,8 +148,7 @@ internal unsafe partial class Module1
 
 	internal static HRGN__* CreateRegionFromMask(CxSkinButton* p, HBITMAP__* hBitmap, uint transparentColor)
 	{
-		// The region is the union of the pixels that are not the transparent colour. Pixels are stored
-		// blue, green, red; a COLORREF has red in its low byte.
+		// The pixels not of the transparent colour; a pixel is blue, green, red, a COLORREF red first.
 		if (hBitmap == null)
 		{
 			return null;

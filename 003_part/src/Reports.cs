@@ -20,7 +20,7 @@ internal unsafe partial class Module1
 		return File.Exists(GetDatabasePath()) ? 1 : 0;
 	}
 
-	// The records of the days from..to in Reports/yyyyMMdd.txt, a line "status<TAB>text"; status -1 takes every status.
+	// The records of the days from..to, a line "status<TAB>text" in Reports/yyyyMMdd.txt; status -1 takes all.
 	private static List<string> ReadReportFiles(DateTime from, DateTime to, int status)
 	{
 		List<string> records = new List<string>();
@@ -30,9 +30,9 @@ internal unsafe partial class Module1
 			foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
 			{
 				string[] fields = line.Split(new[] { '\t' }, 2);
-				if (fields.Length == 2 && (status < 0 || int.Parse(fields[0]) == status))
+				if (status < 0 || int.Parse(fields[0]) == status)
 				{
-					records.Add(day.ToString("yyyy-MM-dd") + " " + int.Parse(fields[0]) + " " + fields[1]);
+					records.Add(day.ToString("yyyy-MM-dd") + " " + fields[0] + " " + fields[1]);
 				}
 			}
 		}
@@ -62,7 +62,6 @@ internal unsafe partial class Module1
 		return records;
 	}
 
-	// Shows in the view a line a record of the picked day and the days back to the offset.
 	private static void ShowReport(CWnd* p, ATL.CTime* date, int dayOffset, int status, CWnd* view, bool database)
 	{
 		UpdateData(p, 1);
