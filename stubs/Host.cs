@@ -227,7 +227,7 @@ internal unsafe partial class Module1
 	{
 		if (hWnd != null && Win(hWnd).Object == null)
 		{
-			AttachWindow(hWnd, @new((uint)sizeof(CWnd)));
+			AttachWindow(hWnd, @new(84u));
 		}
 		return hWnd == null ? null : Win(hWnd).Object;
 	}
@@ -506,7 +506,7 @@ internal unsafe partial class Module1
 
 	internal static CDC* DcFromHandle(HDC__* hDC)
 	{
-		CDC* dc = (CDC*)@new((uint)sizeof(CDC));
+		CDC* dc = (CDC*)@new(8u);
 		*(HDC__**)((byte*)dc + DcHandleOffset) = hDC;
 		return dc;
 	}

@@ -1,5 +1,4 @@
 // Stand-in for the Win32, MFC, ATL, comutil and MSXML types the program uses, in their 32-bit layouts.
-using System.Runtime.InteropServices;
 
 /// <summary>Win32's HWND.</summary>
 internal struct HWND__
@@ -123,7 +122,6 @@ internal unsafe struct CDataExchange
 }
 
 /// <summary>MFC's CWnd.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 84)]
 internal struct CWnd
 {
 }
@@ -144,7 +142,6 @@ internal struct CWinApp
 }
 
 /// <summary>MFC's CDC.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct CDC
 {
 }
@@ -155,7 +152,6 @@ internal struct CGdiObject
 }
 
 /// <summary>MFC's CBitmap.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct CBitmap
 {
 }

@@ -29,18 +29,6 @@ public unsafe class DialogTests
 	}
 
 	[Fact]
-	public void EnterpriseCallsTheReportControlOnlyWhileRefreshIsHiddenAndOnlyOkCloses()
-	{
-		byte* p = Open(ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null));
-		Assert.Equal("", Run("", () => Send(p, 273, 1014)));
-		Win(*(HWND__**)(p + 984)).Visible = false;
-		Assert.Equal("[1011] method 2\n", Run("", () => Send(p, 273, 1014)));
-		int result = 0;
-		Run("click 2\nclick 1\n", () => result = DoModal((CDialog*)ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), null)));
-		Assert.Equal(1, result);
-	}
-
-	[Fact]
 	public void SkinButtonsCheckAsPushCheckboxOrRadioAndClearTheirFlags()
 	{
 		byte* push = SkinButton(1, 0), radio = SkinButton(2, 9, Win(GetParent(Hwnd(push))).Object), other = SkinButton(3, 9, Win(GetParent(Hwnd(push))).Object), check = SkinButton(4, 3);

@@ -7,7 +7,7 @@ using static Module1;
 // status 0 to 4 on 2020-01-10, and one status 3, 20, 300 and 400 days before it.
 internal static unsafe class Fixture
 {
-	/// <summary>Events that also take "text ID TEXT", which sets a window's text with no notification.</summary>
+	/// <summary>Events that also take "text ID TEXT", setting a window's text with no notification, and "hide ID".</summary>
 	private sealed class Events : StringReader
 	{
 		public Events(string events) : base(events)
@@ -17,11 +17,13 @@ internal static unsafe class Fixture
 		public override string ReadLine()
 		{
 			string[] words = base.ReadLine()?.Split(' ');
-			if (words?[0] != "text")
+			if (words?[0] != "text" && words?[0] != "hide")
 			{
 				return words == null ? null : string.Join(" ", words);
 			}
-			Windows.FindLast(window => window?.Id == int.Parse(words[1])).Text = words[2];
+			Window window = Windows.FindLast(w => w?.Id == int.Parse(words[1]));
+			window.Text = words[0] == "text" ? words[2] : window.Text;
+			window.Visible = words[0] == "text";
 			return ReadLine();
 		}
 	}

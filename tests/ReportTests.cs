@@ -22,11 +22,14 @@ public unsafe class ReportTests
 	}
 
 	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
-	public void EnterpriseReportShowsEveryStatusOfItsDaysInDayOrder(string folder, string database)
+	public void EnterpriseReportShowsEveryStatusOfItsDaysInDayOrderAndCallsItsControlWhileRefreshIsHidden(string folder, string database)
 	{
 		UseRecords(folder, database);
-		AssertInOrder(Run("click 1005\ntext 1003 2020-01-10\nclick 1015\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 2020-01-07\nclick 1\nclick 1005\ntext 1003 2020-01-10\nnotify 1003 -753\n"),
-			"[1011] " + Day, "[1011] " + Week + Day, "[1011] " + Month + Day, "[1011] 2019-03-16 3 year\n" + Month + Day, "[1011] " + Day, "[1011] " + Week + "[", "[1011] " + Day);
+		string output = Run("click 1005\ntext 1003 2020-01-10\nclick 1015\nclick 1014\nclick 2\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 2020-01-07\nhide 1015\nclick 1014\nclick 1"
+			+ "\nclick 1005\ntext 1003 2020-01-10\nnotify 1003 -753\n");
+		AssertInOrder(output, "[1011] " + Day, "[1011] " + Week + Day, "[1011] " + Month + Day, "[1011] 2019-03-16 3 year\n" + Month + Day, "[1011] " + Day,
+			"[1011] " + Week + "[1011] method 2\n[1003] 2020-01-07\n[1011] " + Week + "[", "[1011] " + Day);
+		Assert.Single(Regex.Matches(output, "method"));
 	}
 
 	[Fact]

@@ -10,8 +10,8 @@ internal unsafe partial class Module1
 
 	internal static int Main()
 	{
-		CReportViewApp* app = ConstructApp((CReportViewApp*)@new((uint)sizeof(CReportViewApp)));
-		CReportViewDlg* dialog = ConstructReportDialog((CReportViewDlg*)@new((uint)sizeof(CReportViewDlg)));
+		CReportViewApp* app = ConstructApp((CReportViewApp*)@new(4u));
+		CReportViewDlg* dialog = ConstructReportDialog((CReportViewDlg*)@new(1412u));
 		DoModal((CDialog*)dialog);
 		DestroyWndObject((CWnd*)dialog);
 		FreeMemory(dialog);
@@ -70,20 +70,20 @@ internal unsafe partial class Module1
 	internal static CxSkinButton* ConstructSkinButton(CxSkinButton* p)
 	{
 		SetClassTable(p, nameof(SkinButtonGetMessageMap), null, nameof(InitSkinButtonState), null);
-		*(CBitmap**)((byte*)p + 256) = (CBitmap*)@new((uint)sizeof(CBitmap));
+		*(CBitmap**)((byte*)p + 256) = (CBitmap*)@new(8u);
 		return p;
 	}
 
 	internal static void OpenEnterpriseReport(CReportViewDlg* p)
 	{
-		EnterpriseRpt* report = ConstructEnterpriseReport((EnterpriseRpt*)@new((uint)sizeof(EnterpriseRpt)), (CWnd*)p);
+		EnterpriseRpt* report = ConstructEnterpriseReport((EnterpriseRpt*)@new(1036u), (CWnd*)p);
 		DoModal((CDialog*)report);
 		FreeMemory(report);
 	}
 
 	internal static void ShowMessage(string text)
 	{
-		MessageDlg* dialog = ConstructMessageDialog((MessageDlg*)@new((uint)sizeof(MessageDlg)), null);
+		MessageDlg* dialog = ConstructMessageDialog((MessageDlg*)@new(120u), null);
 		SetString((ATL.NativeSlot*)((byte*)dialog + 116), text);
 		DoModal((CDialog*)dialog);
 		ATL.NativeSlot.Reset((ATL.NativeSlot*)((byte*)dialog + 116));
