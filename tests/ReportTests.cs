@@ -13,22 +13,16 @@ public unsafe class ReportTests
 	private const string Day = "2020-01-10 0 zero\n2020-01-10 1 one\n2020-01-10 2 two\n2020-01-10 3 three\n2020-01-10 4 four\n[";
 	private const string Week = "2020-01-07 4 week\n", Month = "2019-12-21 2 month\n" + Week;
 
+	// The main dialog shows the picked day's records of a status; the enterprise report every status of
+	// its days, and calls its report control while Refresh is hidden.
 	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
-	public void MainDialogShowsThePickedDaysRecordsOfTheStatus(string folder, string database)
+	public void DialogsShowTheRecordsOfTheirDays(string folder, string database)
 	{
 		UseRecords(folder, database);
-		AssertInOrder(Run("text 1003 2020-01-10\nnotify 1003 -753\nclick 1000\nclick 1001\nclick 1008\nclick 1004\ndate 1003 2020-01-07\n"), "[1002] 2020-01-10 0 zero\n[",
-			"[1002] 2020-01-10 1 one\n[", "[1002] 2020-01-10 2 two\n[", "[1002] 2020-01-10 3 three\n[", "[1002] 2020-01-10 4 four\n[", "[1002] " + Week);
-	}
-
-	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
-	public void EnterpriseReportShowsEveryStatusOfItsDaysInDayOrderAndCallsItsControlWhileRefreshIsHidden(string folder, string database)
-	{
-		UseRecords(folder, database);
-		string output = Run("click 1005\ntext 1003 2020-01-10\nclick 1015\nclick 1014\nclick 2\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 2020-01-07\nhide 1015\nclick 1014\nclick 1"
-			+ "\nclick 1005\ntext 1003 2020-01-10\nnotify 1003 -753\n");
-		AssertInOrder(output, "[1011] " + Day, "[1011] " + Week + Day, "[1011] " + Month + Day, "[1011] 2019-03-16 3 year\n" + Month + Day, "[1011] " + Day,
-			"[1011] " + Week + "[1011] method 2\n[1003] 2020-01-07\n[1011] " + Week + "[", "[1011] " + Day);
+		string output = Run("text 1003 2020-01-10\nnotify 1003 -753\nclick 1000\nclick 1001\nclick 1008\nclick 1004\ndate 1003 2020-01-07\nclick 1005\ntext 1003 2020-01-10\nclick 1015\nclick 1014"
+			+ "\nclick 2\nclick 1008\nclick 1013\nclick 1004\nclick 1012\ndate 1003 2020-01-07\nhide 1015\nclick 1014\nclick 1\nclick 1005\ntext 1003 2020-01-10\nnotify 1003 -753\n");
+		AssertInOrder(output, Day.Split('\n').Take(5).Select(record => "[1002] " + record + "\n[").Concat(new[] { "[1002] " + Week, "[1011] " + Day, "[1011] " + Week + Day, "[1011] " + Month + Day, "[1011] 2019-03-16 3 year\n" + Month + Day, "[1011] " + Day,
+			"[1011] " + Week + "[1011] method 2\n[1003] 2020-01-07\n[1011] " + Week + "[", "[1011] " + Day }).ToArray());
 		Assert.Single(Regex.Matches(output, "method"));
 	}
 

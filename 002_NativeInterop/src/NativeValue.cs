@@ -15,7 +15,6 @@ namespace NativeInterop
 	internal struct NativeValue
 	{
 		/// <summary>comutil's opaque 12-byte Data_t: wide BSTR, cached ANSI copy, reference count.</summary>
-		[StructLayout(LayoutKind.Sequential, Size = 12)]
 		internal struct Data_t
 		{
 		}
