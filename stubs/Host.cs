@@ -54,11 +54,6 @@ internal unsafe partial class Module1
 		return *(HWND__**)((byte*)p + WindowHandleOffset);
 	}
 
-	private static MethodInfo Method(string name)
-	{
-		return name == null ? null : typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic);
-	}
-
 	private static MethodInfo Virtual(void* p, int slot)
 	{
 		return p == null ? null : ClassTables[*(int*)p][slot];
@@ -78,9 +73,9 @@ internal unsafe partial class Module1
 		return result is Pointer ? (int)Pointer.Unbox(result) : Convert.ToInt32(result);
 	}
 
-	internal static void SetClassTable(void* p, string getMessageMap, string doDataExchange, string preSubclassWindow, string preTranslateMessage)
+	internal static void SetClassTable(void* p, Delegate getMessageMap, Delegate doDataExchange, Delegate preSubclassWindow, Delegate preTranslateMessage)
 	{
-		ClassTables.Add(Array.ConvertAll(new[] { getMessageMap, doDataExchange, preSubclassWindow, preTranslateMessage }, Method));
+		ClassTables.Add(Array.ConvertAll(new[] { getMessageMap, doDataExchange, preSubclassWindow, preTranslateMessage }, function => function?.Method));
 		*(int*)p = ClassTables.Count - 1;
 	}
 
@@ -94,9 +89,9 @@ internal unsafe partial class Module1
 		return map;
 	}
 
-	internal static AFX_MSGMAP_ENTRY ON_MESSAGE(uint message, string handler, uint id = 0u, int code = 0)
+	internal static AFX_MSGMAP_ENTRY ON_MESSAGE(uint message, Delegate handler, uint id = 0u, int code = 0)
 	{
-		return new AFX_MSGMAP_ENTRY { nMessage = message, nID = id, nCode = code, pfn = Method(handler) };
+		return new AFX_MSGMAP_ENTRY { nMessage = message, nID = id, nCode = code, pfn = handler.Method };
 	}
 
 	// Calls the object's handler of the message; null when it has none.
@@ -218,9 +213,10 @@ internal unsafe partial class Module1
 
 	internal static HWND__* GetNextDlgGroupItem(HWND__* hDlg, HWND__* hCtl, int bPrevious)
 	{
-		// The next sibling after hCtl, from the first again after the last.
-		int next = Windows.FindIndex((int)hCtl, window => window != null && window.Parent == hDlg);
-		return (HWND__*)(1 + (next >= 0 ? next : Windows.FindIndex(window => window != null && window.Parent == hDlg)));
+		// The next sibling, after the last the first.
+		Predicate<Window> sibling = window => window != null && window.Parent == hDlg;
+		int next = Windows.FindIndex((int)hCtl, sibling);
+		return (HWND__*)(1 + (next >= 0 ? next : Windows.FindIndex(sibling)));
 	}
 
 	internal static CWnd* WindowFromHandle(HWND__* hWnd)
@@ -285,12 +281,8 @@ internal unsafe partial class Module1
 
 	internal static int SetWindowPosition(CWnd* p, CWnd* pWndInsertAfter, int x, int y, int cx, int cy, uint nFlags)
 	{
-		// Flag 1 is SWP_NOSIZE.
-		if ((nFlags & 1u) == 0u)
-		{
-			Win(Hwnd(p)).Width = cx;
-			Win(Hwnd(p)).Height = cy;
-		}
+		Win(Hwnd(p)).Width = cx;
+		Win(Hwnd(p)).Height = cy;
 		return 1;
 	}
 
@@ -433,11 +425,10 @@ internal unsafe partial class Module1
 			// click ID (WM_COMMAND), date ID yyyy-MM-dd (DTN_DATETIMECHANGE, -759), notify ID CODE (WM_NOTIFY),
 			// send ID MSG WPARAM LPARAM; ID 0 is the dialog.
 			string[] words = line.Split(' ');
-			int id = int.Parse(words[1]);
-			HWND__* control = id == 0 ? dialog : GetDlgItem(dialog, id);
-			tagNMHDR notify = new tagNMHDR { hwndFrom = control, idFrom = (uint)id, code = words[0] == "notify" ? int.Parse(words[2]) : -759 };
+			HWND__* control = words[1] == "0" ? dialog : GetDlgItem(dialog, int.Parse(words[1]));
+			tagNMHDR notify = new tagNMHDR { hwndFrom = control, idFrom = uint.Parse(words[1]), code = words[0] == "notify" ? int.Parse(words[2]) : -759 };
 			tagMSG msg = words[0] == "send" ? new tagMSG { hwnd = control, message = uint.Parse(words[2]), wParam = uint.Parse(words[3]), lParam = int.Parse(words[4]) }
-				: new tagMSG { hwnd = dialog, message = words[0] == "click" ? 273u : 78u, wParam = (uint)id, lParam = words[0] == "click" ? (int)control : (int)&notify };
+				: new tagMSG { hwnd = dialog, message = words[0] == "click" ? 273u : 78u, wParam = notify.idFrom, lParam = words[0] == "click" ? (int)control : (int)&notify };
 			if (words[0] == "date")
 			{
 				Win(control).Text = words[2];
@@ -472,8 +463,7 @@ internal unsafe partial class Module1
 	internal static uint GetPrivateProfileStringA(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, uint nSize, string lpFileName)
 	{
 		Match value = Regex.Match(File.Exists(lpFileName) ? File.ReadAllText(lpFileName) : "", @"^\[" + lpAppName + @"\][^[]*?^" + lpKeyName + @"=(.*?)\r?$", RegexOptions.Multiline);
-		string text = value.Success ? value.Groups[1].Value : lpDefault;
-		lpReturnedString.Append(text, 0, Math.Min(text.Length, (int)nSize - 1));
+		lpReturnedString.Append(value.Success ? value.Groups[1].Value : lpDefault);
 		return (uint)lpReturnedString.Length;
 	}
 
@@ -708,12 +698,7 @@ internal unsafe partial class Module1
 	internal static int CreateDirectoryA(sbyte* lpPathName, _SECURITY_ATTRIBUTES* lpSecurityAttributes)
 	{
 		string path = new string(lpPathName);
-		if (Directory.Exists(path))
-		{
-			return 0;
-		}
-		Directory.CreateDirectory(path);
-		return 1;
+		return Directory.Exists(path) ? 0 : Directory.CreateDirectory(path).Exists ? 1 : 0;
 	}
 
 	internal static void ExitProcess(uint uExitCode)

@@ -34,14 +34,14 @@ internal unsafe partial class Module1
 	internal static CReportViewApp* ConstructApp(CReportViewApp* p)
 	{
 		ConstructWinApp((CWinApp*)p);
-		SetClassTable(p, nameof(AppGetMessageMap), null, null, null);
+		SetClassTable(p, AppGetMessageMap, null, null, null);
 		return p;
 	}
 
 	internal static CReportViewDlg* ConstructReportDialog(CReportViewDlg* p)
 	{
 		ConstructDialog((CDialog*)p, 102u, null);
-		SetClassTable(p, nameof(ReportGetMessageMap), nameof(ReportDoDataExchange), null, nameof(ReportPreTranslateMessage));
+		SetClassTable(p, ReportGetMessageMap, ReportDoDataExchange, null, ReportPreTranslateMessage);
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 392));
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 672));
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 952));
@@ -53,7 +53,7 @@ internal unsafe partial class Module1
 	internal static EnterpriseRpt* ConstructEnterpriseReport(EnterpriseRpt* p, CWnd* pParent)
 	{
 		ConstructDialog((CDialog*)p, 129u, pParent);
-		SetClassTable(p, nameof(EnterpriseGetMessageMap), nameof(EnterpriseDoDataExchange), null, null);
+		SetClassTable(p, EnterpriseGetMessageMap, EnterpriseDoDataExchange, null, null);
 		((ATL.CTime*)((byte*)p + 128))->m_time = GetCurrentTime();
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 224));
 		ConstructSkinButton((CxSkinButton*)((byte*)p + 504));
@@ -63,13 +63,13 @@ internal unsafe partial class Module1
 	internal static MessageDlg* ConstructMessageDialog(MessageDlg* p, CWnd* pParent)
 	{
 		ConstructDialog((CDialog*)p, 130u, pParent);
-		SetClassTable(p, nameof(MessageGetMessageMap), nameof(MessageDoDataExchange), null, null);
+		SetClassTable(p, MessageGetMessageMap, MessageDoDataExchange, null, null);
 		return p;
 	}
 
 	internal static CxSkinButton* ConstructSkinButton(CxSkinButton* p)
 	{
-		SetClassTable(p, nameof(SkinButtonGetMessageMap), null, nameof(InitSkinButtonState), null);
+		SetClassTable(p, SkinButtonGetMessageMap, null, InitSkinButtonState, null);
 		*(CBitmap**)((byte*)p + 256) = (CBitmap*)@new(8u);
 		return p;
 	}
@@ -93,52 +93,52 @@ internal unsafe partial class Module1
 	internal static AFX_MSGMAP* ReportMessageMap()
 	{
 		return DeclareMessageMap(ref reportMessageMap,
-			ON_MESSAGE(274, nameof(OnSysCommand)),
-			ON_MESSAGE(55, nameof(QueryDragIcon)),
-			ON_MESSAGE(25, nameof(ReportCtlColor)),
-			ON_MESSAGE(273, nameof(SetStatusOne), 1000),
-			ON_MESSAGE(273, nameof(SetStatusTwo), 1001),
-			ON_MESSAGE(273, nameof(SetStatusThree), 1008),
-			ON_MESSAGE(273, nameof(SetStatusFour), 1004),
-			ON_MESSAGE(273, nameof(ExitAfterCleanup), 1),
-			ON_MESSAGE(273, nameof(ExitAfterCleanupAlt), 2),
-			ON_MESSAGE(78, nameof(OnReportDateChanged), 1003, -759),
-			ON_MESSAGE(78, nameof(OnReportDateClosed), 1003, -753),
-			ON_MESSAGE(273, nameof(OpenEnterpriseReport), 1005));
+			ON_MESSAGE(274, OnSysCommand),
+			ON_MESSAGE(55, QueryDragIcon),
+			ON_MESSAGE(25, ReportCtlColor),
+			ON_MESSAGE(273, SetStatusOne, 1000),
+			ON_MESSAGE(273, SetStatusTwo, 1001),
+			ON_MESSAGE(273, SetStatusThree, 1008),
+			ON_MESSAGE(273, SetStatusFour, 1004),
+			ON_MESSAGE(273, ExitAfterCleanup, 1),
+			ON_MESSAGE(273, ExitAfterCleanupAlt, 2),
+			ON_MESSAGE(78, OnReportDateChanged, 1003, -759),
+			ON_MESSAGE(78, OnReportDateClosed, 1003, -753),
+			ON_MESSAGE(273, OpenEnterpriseReport, 1005));
 	}
 
 	internal static AFX_MSGMAP* EnterpriseMessageMap()
 	{
 		return DeclareMessageMap(ref enterpriseMessageMap,
-			ON_MESSAGE(25, nameof(EnterpriseCtlColor)),
-			ON_MESSAGE(273, nameof(ShowToday), 1012),
-			ON_MESSAGE(273, nameof(ShowLastWeek), 1008),
-			ON_MESSAGE(273, nameof(ShowLastMonth), 1013),
-			ON_MESSAGE(273, nameof(ShowLastYear), 1004),
-			ON_MESSAGE(78, nameof(OnEnterpriseDateChanged), 1003, -759),
-			ON_MESSAGE(78, nameof(OnEnterpriseDateClosed), 1003, -753),
-			ON_MESSAGE(273, nameof(EnterpriseRefresh), 1015),
-			ON_MESSAGE(273, nameof(ShowDialogIfHidden), 1014),
-			ON_MESSAGE(273, nameof(CloseDialog), 1),
-			ON_MESSAGE(273, nameof(EnterpriseEmptyHandler), 2));
+			ON_MESSAGE(25, EnterpriseCtlColor),
+			ON_MESSAGE(273, ShowToday, 1012),
+			ON_MESSAGE(273, ShowLastWeek, 1008),
+			ON_MESSAGE(273, ShowLastMonth, 1013),
+			ON_MESSAGE(273, ShowLastYear, 1004),
+			ON_MESSAGE(78, OnEnterpriseDateChanged, 1003, -759),
+			ON_MESSAGE(78, OnEnterpriseDateClosed, 1003, -753),
+			ON_MESSAGE(273, EnterpriseRefresh, 1015),
+			ON_MESSAGE(273, ShowDialogIfHidden, 1014),
+			ON_MESSAGE(273, CloseDialog, 1),
+			ON_MESSAGE(273, EnterpriseEmptyHandler, 2));
 	}
 
 	internal static AFX_MSGMAP* MessageMessageMap()
 	{
-		return DeclareMessageMap(ref messageMessageMap, ON_MESSAGE(25, nameof(MessageCtlColor)));
+		return DeclareMessageMap(ref messageMessageMap, ON_MESSAGE(25, MessageCtlColor));
 	}
 
 	internal static AFX_MSGMAP* SkinButtonMessageMap()
 	{
 		return DeclareMessageMap(ref skinButtonMessageMap,
-			ON_MESSAGE(20, nameof(SkinEraseBackground)),
-			ON_MESSAGE(1, nameof(OnCreateSkin)),
-			ON_MESSAGE(8, nameof(OnKillFocusSkin)),
-			ON_MESSAGE(256, nameof(OnKeyDownSkin)),
-			ON_MESSAGE(675, nameof(OnMouseLeaveSkin)),
-			ON_MESSAGE(1280, nameof(ClearHoverState)),
-			ON_MESSAGE(241, nameof(SetPressedState)),
-			ON_MESSAGE(240, nameof(GetPressedState)));
+			ON_MESSAGE(20, SkinEraseBackground),
+			ON_MESSAGE(1, OnCreateSkin),
+			ON_MESSAGE(8, OnKillFocusSkin),
+			ON_MESSAGE(256, OnKeyDownSkin),
+			ON_MESSAGE(675, OnMouseLeaveSkin),
+			ON_MESSAGE(1280, ClearHoverState),
+			ON_MESSAGE(241, SetPressedState),
+			ON_MESSAGE(240, GetPressedState));
 	}
 
 	internal static AFX_MSGMAP* AppMessageMap()
