@@ -61,7 +61,7 @@ internal unsafe partial class Module1
 
 	private static int Call(MethodInfo method, void* p, params long[] values)
 	{
-		ParameterInfo[] parameters = method == null ? new ParameterInfo[0] : method.GetParameters();
+		ParameterInfo[] parameters = method?.GetParameters() ?? new ParameterInfo[0];
 		object[] args = new object[parameters.Length];
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -514,12 +514,12 @@ internal unsafe partial class Module1
 		return hrgn == null ? 1 : ((List<int[]>)GdiObject(hrgn)).Count > 1 ? 3 : 2;
 	}
 
-	internal static HINSTANCE__* AfxFindResourceHandle(sbyte* lpszName, sbyte* lpszType)
+	internal static void* AfxFindResourceHandle(sbyte* lpszName, sbyte* lpszType)
 	{
-		return (HINSTANCE__*)4194304;
+		return (void*)4194304;
 	}
 
-	internal static HBITMAP__* LoadBitmapA(HINSTANCE__* hInstance, sbyte* lpBitmapName)
+	internal static HBITMAP__* LoadBitmapA(void* hInstance, sbyte* lpBitmapName)
 	{
 		string path = "res/" + (int)lpBitmapName + ".bmp";
 		if (!File.Exists(path))
@@ -528,17 +528,17 @@ internal unsafe partial class Module1
 		}
 		// A file's rows are bottom-up, padded to 4 bytes; a bitmap's top-down, padded to 2.
 		byte[] file = File.ReadAllBytes(path);
-		tagBITMAP bitmap = new tagBITMAP { bmWidth = BitConverter.ToInt32(file, 18), bmHeight = BitConverter.ToInt32(file, 22), bmPlanes = 1, bmBitsPixel = 24 };
-		bitmap.bmWidthBytes = (bitmap.bmWidth * 3 + 1) & ~1;
-		bitmap.bmBits = @new((uint)(bitmap.bmWidthBytes * bitmap.bmHeight));
-		for (int y = 0; y < bitmap.bmHeight; y++)
+		int width = BitConverter.ToInt32(file, 18), height = BitConverter.ToInt32(file, 22);
+		tagBITMAP bitmap = new tagBITMAP { bmWidth = width, bmHeight = height, bmWidthBytes = (width * 3 + 1) & ~1, bmPlanes = 1, bmBitsPixel = 24 };
+		bitmap.bmBits = @new((uint)(bitmap.bmWidthBytes * height));
+		for (int y = 0; y < height; y++)
 		{
-			Marshal.Copy(file, BitConverter.ToInt32(file, 10) + (bitmap.bmHeight - 1 - y) * ((bitmap.bmWidth * 3 + 3) & ~3), (IntPtr)((byte*)bitmap.bmBits + y * bitmap.bmWidthBytes), bitmap.bmWidth * 3);
+			Marshal.Copy(file, BitConverter.ToInt32(file, 10) + (height - 1 - y) * ((width * 3 + 3) & ~3), (IntPtr)((byte*)bitmap.bmBits + y * bitmap.bmWidthBytes), width * 3);
 		}
 		return (HBITMAP__*)NewGdiObject(bitmap);
 	}
 
-	internal static HICON__* LoadIconA(HINSTANCE__* hInstance, sbyte* lpIconName)
+	internal static HICON__* LoadIconA(void* hInstance, sbyte* lpIconName)
 	{
 		return (HICON__*)NewGdiObject((int)lpIconName);
 	}

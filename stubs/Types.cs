@@ -30,11 +30,6 @@ internal struct HRGN__
 {
 }
 
-/// <summary>Win32's HINSTANCE.</summary>
-internal struct HINSTANCE__
-{
-}
-
 /// <summary>Win32's NMHDR.</summary>
 internal unsafe struct tagNMHDR
 {
@@ -47,20 +42,15 @@ internal unsafe struct tagNMHDR
 internal unsafe struct tagMSG
 {
 	public HWND__* hwnd;
-	public uint message;
-	public uint wParam;
+	public uint message, wParam;
 	public int lParam;
 }
 
 /// <summary>Win32's BITMAP.</summary>
 internal unsafe struct tagBITMAP
 {
-	public int bmType;
-	public int bmWidth;
-	public int bmHeight;
-	public int bmWidthBytes;
-	public ushort bmPlanes;
-	public ushort bmBitsPixel;
+	public int bmType, bmWidth, bmHeight, bmWidthBytes;
+	public ushort bmPlanes, bmBitsPixel;
 	public void* bmBits;
 }
 

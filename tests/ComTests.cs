@@ -11,7 +11,7 @@ public unsafe class ComTests
 	private static readonly sbyte* Text = (sbyte*)Marshal.StringToHGlobalAnsi("report");
 
 	[Fact]
-	public void BstrCachesItsAnsiCopyAndSharesItsBlockUntilTheLastRelease()
+	public void BstrAndVariantHoldTheirValuesAndComErrorRebasesItsCode()
 	{
 		NativeValue first, second;
 		sbyte* ansi = GetBstrAnsi(ConstructBstr(&first, Text));
@@ -20,11 +20,6 @@ public unsafe class ComTests
 		Assert.True(new string(ansi) == "report" && GetBstrAnsi(&second) == ansi && *count == 2);
 		NativeValue.Release(&first);
 		Assert.True(*(void**)&first == null && *count == 1 && ReleaseBstrData(*(NativeValue.Data_t**)&second) == 0);
-	}
-
-	[Fact]
-	public void VariantHoldsTextBoolOrShortAndComErrorRebasesItsCode()
-	{
 		short* v = stackalloc short[8];
 		AssignVariant(ConstructVariant((_variant_t*)v, true), 5);
 		Assert.True(v[0] == 11 && v[4] == -1);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Xunit;
 using static Fixture;
 using static Module1;
@@ -44,8 +43,7 @@ public unsafe class DialogTests
 		Send(check, 513, 0);
 		check[93] = 1;
 		Send(check, 8, 0);
-		Assert.Equal(new[] { 0, 1, 0, 0, 0 }, new[] { Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0), check[92], check[93] });
-		Assert.True(GetCapture() == null);
+		Assert.Equal(new[] { 0, 1, 0, 0, 0, 1 }, new[] { Send(radio, 240, 0), Send(other, 240, 0), Send(check, 240, 0), check[92], check[93], GetCapture() == null ? 1 : 0 });
 	}
 
 	[Fact]
@@ -62,8 +60,8 @@ public unsafe class DialogTests
 		DisableWindowOn((CWnd*)button);
 		bool disabled = !window.Enabled;
 		EnableWindowOn((CWnd*)button);
-		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("a"));
-		Send(button, 323, 0, (int)Marshal.StringToHGlobalAnsi("b"));
+		Send(button, 323, 0);
+		Send(button, 323, 0);
 		Assert.Equal(new[] { 0, 2, 5, 2, 1, 1, 1, 2 }, new[] { button[276], button[260], window.Width, window.Height, StretchCopy(target, 0, 0, 2, 2, source, 0, 0, 1, 1, 0),
 			BlockCopy(target, 0, 0, 1, 1, source, 0, 0, 0), disabled && window.Enabled ? 1 : 0, GetComboItemCount((CComboBox*)button) });
 	}

@@ -3,11 +3,11 @@ using System.Diagnostics;
 using System.IO;
 using static Module1;
 
-// Runs the program on events, in this process or its own, on the records of res/files or res/db:
-// status 0 to 4 on 2020-01-10, and one status 3, 20, 300 and 400 days before it.
+// Runs the program on events, in this process or its own, on res/files or res/db: records of status
+// 0 to 4 on 2020-01-10, and one 3, 20, 300 and 400 days before.
 internal static unsafe class Fixture
 {
-	/// <summary>Events that also take "text ID TEXT", setting a window's text with no notification, and "hide ID".</summary>
+	/// <summary>Events, and "text ID TEXT" that sets a window's text with no notification, and "hide ID".</summary>
 	private sealed class Events : StringReader
 	{
 		public Events(string events) : base(events)

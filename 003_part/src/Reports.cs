@@ -10,7 +10,7 @@ internal unsafe partial class Module1
 
 	private static string GetDatabasePath()
 	{
-		StringBuilder path = new StringBuilder(260);
+		StringBuilder path = new StringBuilder();
 		GetPrivateProfileStringA("Settings", "Database", "", path, 260u, "ReportView.ini");
 		return path.ToString();
 	}
@@ -20,7 +20,7 @@ internal unsafe partial class Module1
 		return File.Exists(GetDatabasePath()) ? 1 : 0;
 	}
 
-	// The records of the days from..to, a line "status<TAB>text" in Reports/yyyyMMdd.txt; status -1 takes all.
+	// The records of from..to: lines "status<TAB>text" in Reports/yyyyMMdd.txt; status -1 takes all.
 	private static List<string> ReadReportFiles(DateTime from, DateTime to, int status)
 	{
 		List<string> records = new List<string>();
@@ -39,7 +39,7 @@ internal unsafe partial class Module1
 		return records;
 	}
 
-	// The same records from the database's Report table; the connection stays open until CleanupReport.
+	// The same from the Report table; the connection stays open until CleanupReport.
 	private static List<string> ReadReportDatabase(DateTime from, DateTime to, int status)
 	{
 		if (reportConnection == null)
