@@ -18,7 +18,7 @@ internal unsafe partial class Module1
 	{
 		public int Id, Result, Check, Items, Width, Height;
 		public uint Style;
-		public bool Visible = true, Enabled = true, Ended;
+		public bool Visible = true, Enabled = true;
 		public string Text = "";
 		public List<int[]> Region;
 		public HWND__* Parent;
@@ -42,7 +42,7 @@ internal unsafe partial class Module1
 	private static tagMSG currentMessage;
 	private static HWND__* capture;
 	private static CWinApp* application;
-	private static CRuntimeClass* windowClass, controlClass;
+	private static readonly CRuntimeClass* windowClass = (CRuntimeClass*)@new(24u), controlClass = (CRuntimeClass*)@new(24u);
 
 	internal static Window Win(HWND__* h)
 	{
@@ -311,12 +311,12 @@ internal unsafe partial class Module1
 
 	internal static CRuntimeClass* GetWindowClass()
 	{
-		return windowClass = windowClass != null ? windowClass : (CRuntimeClass*)@new(24u);
+		return windowClass;
 	}
 
 	internal static CRuntimeClass* GetControlClass()
 	{
-		return controlClass = controlClass != null ? controlClass : (CRuntimeClass*)@new(24u);
+		return controlClass;
 	}
 
 	internal static void ConstructWinApp(CWinApp* p)
@@ -404,7 +404,6 @@ internal unsafe partial class Module1
 
 	internal static void EndDialog(HWND__* hDlg, int nResult)
 	{
-		Win(hDlg).Ended = true;
 		Win(hDlg).Result = nResult;
 	}
 
@@ -422,8 +421,7 @@ internal unsafe partial class Module1
 		string line;
 		while (PrintDialog(dialog) && (line = Console.In.ReadLine()) != null)
 		{
-			// click ID (WM_COMMAND), date ID yyyy-MM-dd (DTN_DATETIMECHANGE, -759), notify ID CODE (WM_NOTIFY),
-			// send ID MSG WPARAM LPARAM; ID 0 is the dialog.
+			// click ID, date ID yyyy-MM-dd, notify ID CODE, send ID MSG WPARAM LPARAM (ID 0: the dialog).
 			string[] words = line.Split(' ');
 			HWND__* control = words[1] == "0" ? dialog : GetDlgItem(dialog, int.Parse(words[1]));
 			tagNMHDR notify = new tagNMHDR { hwndFrom = control, idFrom = uint.Parse(words[1]), code = words[0] == "notify" ? int.Parse(words[2]) : -759 };
@@ -439,19 +437,19 @@ internal unsafe partial class Module1
 			}
 		}
 		DestroyWindow(dialog);
-		return window.Ended ? window.Result : 2;
+		return window.Result != 0 ? window.Result : 2;
 	}
 
 	private static bool PrintDialog(HWND__* dialog)
 	{
-		foreach (Window window in Win(dialog).Ended ? new List<Window>() : Windows)
+		foreach (Window window in Win(dialog).Result != 0 ? new List<Window>() : Windows)
 		{
 			if (window != null && window.Parent == dialog && window.Text != "")
 			{
 				Console.WriteLine("[" + window.Id + "] " + window.Text);
 			}
 		}
-		return !Win(dialog).Ended;
+		return Win(dialog).Result == 0;
 	}
 
 	// The ActiveX controls are not here: the call is printed.
@@ -521,7 +519,7 @@ internal unsafe partial class Module1
 
 	internal static HBITMAP__* LoadBitmapA(void* hInstance, sbyte* lpBitmapName)
 	{
-		string path = "res/" + (int)lpBitmapName + ".bmp";
+		string path = AppDomain.CurrentDomain.BaseDirectory + "/res/" + (int)lpBitmapName + ".bmp";
 		if (!File.Exists(path))
 		{
 			return null;

@@ -1,4 +1,4 @@
-// Stand-in for the Win32, MFC, ATL, comutil and MSXML types the program uses, in their 32-bit layouts.
+// Stand-in: the Win32, MFC, ATL, comutil and MSXML types the program uses.
 
 /// <summary>Win32's HWND.</summary>
 internal struct HWND__

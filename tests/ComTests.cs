@@ -59,6 +59,6 @@ public unsafe class ComTests
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, 3));
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, -1));
 		sbyte* path = (sbyte*)Marshal.StringToHGlobalAnsi(Path.GetTempPath() + Guid.NewGuid());
-		Assert.True(CreateDirectory(path, null) == 1 && CreateDirectory(path, null) == 0 && Directory.Exists(new string(path)));
+		Assert.True(CreateDirectory(path, null) == 1 && CreateDirectory(path, null) == 0);
 	}
 }

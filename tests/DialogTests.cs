@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 using static Fixture;
@@ -30,7 +29,7 @@ public unsafe class DialogTests
 	[Fact]
 	public void SkinButtonsCheckAsPushCheckboxOrRadioAndClearTheirFlags()
 	{
-		byte* push = SkinButton(1, 0), radio = SkinButton(2, 9, Win(GetParent(Hwnd(push))).Object), other = SkinButton(3, 9, Win(GetParent(Hwnd(push))).Object), check = SkinButton(4, 3);
+		byte* dialog = Open(@new(116u)), push = SkinButton(1, 0, dialog), radio = SkinButton(2, 9, dialog), other = SkinButton(3, 9, dialog), check = SkinButton(4, 3);
 		Send(push, 241, 1);
 		Send(other, 241, 1);
 		Send(radio, 241, 1);
@@ -49,7 +48,6 @@ public unsafe class DialogTests
 	[Fact]
 	public void SkinBitmapsShapeTheButtonAndControlsCopyEnableAndCount()
 	{
-		Directory.SetCurrentDirectory(System.AppDomain.CurrentDomain.BaseDirectory);
 		byte* button = SkinButton(1, 0);
 		Window window = Win(Hwnd(button));
 		LoadSkinBitmaps((CxSkinButton*)button, 10, 0, 0, 0, 0, 11, 7, 1, -3);

@@ -3,11 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using static Module1;
 
-// Runs the program on events, in this process or its own, on res/files or res/db: records of status
-// 0 to 4 on 2020-01-10, and one 3, 20, 300 and 400 days before.
+// Runs the program on events over res/files or res/db: status 0-4 on 2020-01-10, one 3-400 days before.
 internal static unsafe class Fixture
 {
-	/// <summary>Events, and "text ID TEXT" that sets a window's text with no notification, and "hide ID".</summary>
+	/// <summary>Events, with "text ID TEXT" (no notification) and "hide ID".</summary>
 	private sealed class Events : StringReader
 	{
 		public Events(string events) : base(events)
@@ -16,10 +15,11 @@ internal static unsafe class Fixture
 
 		public override string ReadLine()
 		{
-			string[] words = base.ReadLine()?.Split(' ');
+			string line = base.ReadLine();
+			string[] words = line?.Split(' ');
 			if (words?[0] != "text" && words?[0] != "hide")
 			{
-				return words == null ? null : string.Join(" ", words);
+				return line;
 			}
 			Window window = Windows.FindLast(w => w?.Id == int.Parse(words[1]));
 			window.Text = words[0] == "text" ? words[2] : window.Text;
@@ -35,13 +35,13 @@ internal static unsafe class Fixture
 		File.WriteAllText("ReportView.ini", "[Settings]\nDatabase=" + database + "\n");
 	}
 
-	internal static string Run(string events, Action program = null)
+	internal static string Run(string events)
 	{
 		TextWriter standardOutput = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetIn(new Events(events));
 		Console.SetOut(output);
-		(program ?? (() => Main()))();
+		Main();
 		Console.SetOut(standardOutput);
 		return output.ToString();
 	}

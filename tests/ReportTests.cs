@@ -13,8 +13,7 @@ public unsafe class ReportTests
 	private const string Day = "2020-01-10 0 zero\n2020-01-10 1 one\n2020-01-10 2 two\n2020-01-10 3 three\n2020-01-10 4 four\n[";
 	private const string Week = "2020-01-07 4 week\n", Month = "2019-12-21 2 month\n" + Week;
 
-	// The main dialog shows a day's records of a status, the enterprise report all of its days'; it calls
-	// its report control while Refresh is hidden.
+	// The enterprise report calls its report control while Refresh is hidden.
 	[Theory, InlineData("files", ""), InlineData("db", "reports.db")]
 	public void DialogsShowTheRecordsOfTheirDays(string folder, string database)
 	{

@@ -14,7 +14,7 @@ namespace NativeInterop
 	[MiscellaneousBits(64)]
 	internal struct NativeValue
 	{
-		/// <summary>comutil's opaque 12-byte Data_t: wide BSTR, cached ANSI copy, reference count.</summary>
+		/// <summary>comutil's 12-byte Data_t.</summary>
 		internal struct Data_t
 		{
 		}

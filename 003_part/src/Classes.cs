@@ -23,12 +23,12 @@ internal struct CxSkinButton
 {
 }
 
-/// <summary>The enterprise report's report control.</summary>
+/// <summary>The report control.</summary>
 internal struct CMiroria1
 {
 }
 
-/// <summary>The main dialog's web browser control.</summary>
+/// <summary>The web browser control.</summary>
 internal struct CWebBrowser2
 {
 }

@@ -2,11 +2,7 @@ using _bstr_t = NativeInterop.NativeValue;
 
 internal unsafe partial class Module1
 {
-	private static AFX_MSGMAP* reportMessageMap;
-	private static AFX_MSGMAP* enterpriseMessageMap;
-	private static AFX_MSGMAP* messageMessageMap;
-	private static AFX_MSGMAP* skinButtonMessageMap;
-	private static AFX_MSGMAP* appMessageMap;
+	private static AFX_MSGMAP* reportMessageMap, enterpriseMessageMap, messageMessageMap, skinButtonMessageMap, appMessageMap;
 
 	internal static int Main()
 	{

@@ -62,14 +62,15 @@ internal unsafe partial class Module1
 		return records;
 	}
 
-	private static void ShowReport(CWnd* p, ATL.CTime* date, int dayOffset, int status, CWnd* view, bool database)
+	// Shows in p's view a line a record of p's date and the days back to the offset.
+	private static void ShowReport(void* p, int date, int dayOffset, int status, int view, bool database)
 	{
-		UpdateData(p, 1);
-		DateTime to = GetDate(date);
+		UpdateData((CWnd*)p, 1);
+		DateTime to = GetDate((ATL.CTime*)((byte*)p + date));
 		try
 		{
 			List<string> records = database ? ReadReportDatabase(to.AddDays(dayOffset), to, status) : ReadReportFiles(to.AddDays(dayOffset), to, status);
-			SetWindowTextA(Hwnd(view), string.Join("\n", records));
+			SetWindowTextA(Hwnd((byte*)p + view), string.Join("\n", records));
 		}
 		catch (SqliteException e)
 		{
@@ -79,17 +80,17 @@ internal unsafe partial class Module1
 
 	internal static void RefreshFromFiles(EnterpriseRpt* p)
 	{
-		ShowReport((CWnd*)p, (ATL.CTime*)((byte*)p + 128), *(int*)((byte*)p + 220), -1, (CWnd*)((byte*)p + 136), false);
+		ShowReport(p, 128, *(int*)((byte*)p + 220), -1, 136, false);
 	}
 
 	internal static void RefreshFromDatabase(EnterpriseRpt* p)
 	{
-		ShowReport((CWnd*)p, (ATL.CTime*)((byte*)p + 128), *(int*)((byte*)p + 220), -1, (CWnd*)((byte*)p + 136), true);
+		ShowReport(p, 128, *(int*)((byte*)p + 220), -1, 136, true);
 	}
 
 	internal static void RefreshReport(CReportViewDlg* p)
 	{
-		ShowReport((CWnd*)p, (ATL.CTime*)((byte*)p + 1400), 0, *(int*)((byte*)p + 388), (CWnd*)((byte*)p + 1316), IsDBEnabled() != 0);
+		ShowReport(p, 1400, 0, *(int*)((byte*)p + 388), 1316, IsDBEnabled() != 0);
 	}
 
 	internal static void CleanupReport(CReportViewDlg* p)
