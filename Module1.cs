@@ -1,5 +1,3 @@
-using _bstr_t = NativeInterop.NativeValue;
-
 internal unsafe partial class Module1
 {
 	private const int WindowHandleOffset = 32;
@@ -291,19 +289,19 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static bool StringEquals(ATL.NativeSlot* str1, sbyte* psz2)
+	internal static bool StringEquals(ATL.CStringT* str1, sbyte* psz2)
 	{
 		return CompareText(str1, psz2) == 0;
 	}
 
-	internal static bool StringNotEquals(ATL.NativeSlot* str1, sbyte* psz2)
+	internal static bool StringNotEquals(ATL.CStringT* str1, sbyte* psz2)
 	{
 		return CompareText(str1, psz2) != 0;
 	}
 
-	internal static bool StringEquals(ATL.NativeSlot* str1, ATL.NativeSlot* str2)
+	internal static bool StringEquals(ATL.CStringT* str1, ATL.CStringT* str2)
 	{
-		return CompareText(str1, GetTextBuffer((ATL.TextSource*)str2)) == 0;
+		return CompareText(str1, GetTextBuffer((ATL.CSimpleStringT*)str2)) == 0;
 	}
 
 	internal static MSXML2.IXMLDOMNode* GetNodePointer(MsxmlNodeHolder* p)
@@ -413,7 +411,7 @@ internal unsafe partial class Module1
 	{
 	}
 
-	internal static ATL.NativeSlot* GetArrayItemAddress(CStringArray* p, int nIndex)
+	internal static ATL.CStringT* GetArrayItemAddress(CStringArray* p, int nIndex)
 	{
 		// Valid indexes are 0 to count-1, with the count at offset 8. Any index outside that range
 		// throws, so the null return after the throw is never reached.
@@ -421,7 +419,7 @@ internal unsafe partial class Module1
 		{
 			// Each element is a 4-byte string pointer in the buffer at offset 4. For example,
 			// index 3 is at buffer + 12.
-			return (ATL.NativeSlot*)(*(byte**)((byte*)p + 4) + nIndex * 4);
+			return (ATL.CStringT*)(*(byte**)((byte*)p + 4) + nIndex * 4);
 		}
 		AfxThrowInvalidArgException();
 		return null;
@@ -459,7 +457,7 @@ internal unsafe partial class Module1
 
 	internal static void MessageDoDataExchange(MessageDlg* p, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 1009, (ATL.NativeSlot*)((byte*)p + 116));
+		DDX_Text(pDX, 1009, (ATL.CStringT*)((byte*)p + 116));
 	}
 
 	internal static AFX_MSGMAP* MessageGetMessageMap(MessageDlg* p)
@@ -637,7 +635,7 @@ internal unsafe partial class Module1
 		return CreateDirectoryA(lpPathName, lpSecurityAttributes);
 	}
 
-	internal static void VelbevelOutputDbgView(ATL.NativeSlot* str)
+	internal static void VelbevelOutputDbgView(ATL.CStringT* str)
 	{
 		DestroyString(str);
 	}

@@ -1,5 +1,3 @@
-using _bstr_t = NativeInterop.NativeValue;
-
 internal unsafe partial class Module1
 {
 	private static AFX_MSGMAP* reportMessageMap, enterpriseMessageMap, messageMessageMap, skinButtonMessageMap, appMessageMap;
@@ -80,9 +78,9 @@ internal unsafe partial class Module1
 	internal static void ShowMessage(string text)
 	{
 		MessageDlg* dialog = ConstructMessageDialog((MessageDlg*)@new(120u), null);
-		SetString((ATL.NativeSlot*)((byte*)dialog + 116), text);
+		SetString((ATL.CStringT*)((byte*)dialog + 116), text);
 		DoModal((CDialog*)dialog);
-		ATL.NativeSlot.Reset((ATL.NativeSlot*)((byte*)dialog + 116));
+		ATL.CStringT.Reset((ATL.CStringT*)((byte*)dialog + 116));
 		FreeMemory(dialog);
 	}
 

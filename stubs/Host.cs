@@ -377,7 +377,7 @@ internal unsafe partial class Module1
 		control.Text = GetDate(value).ToString("yyyy-MM-dd");
 	}
 
-	internal static void DDX_Text(CDataExchange* pDX, int nIDC, ATL.NativeSlot* value)
+	internal static void DDX_Text(CDataExchange* pDX, int nIDC, ATL.CStringT* value)
 	{
 		Window control = GetControl(pDX, nIDC, null);
 		if (pDX->m_bSaveAndValidate != 0)
@@ -660,35 +660,35 @@ internal unsafe partial class Module1
 		throw new ArgumentException();
 	}
 
-	internal static string GetString(ATL.NativeSlot* p)
+	internal static string GetString(ATL.CStringT* p)
 	{
 		return new string(*(sbyte**)p);
 	}
 
-	internal static void SetString(ATL.NativeSlot* p, string text)
+	internal static void SetString(ATL.CStringT* p, string text)
 	{
 		DestroyString(p);
 		*(sbyte**)p = (sbyte*)Marshal.StringToHGlobalAnsi(text);
 	}
 
-	internal static void CopyString(ATL.NativeSlot* target, ATL.NativeSlot* source)
+	internal static void CopyString(ATL.CStringT* target, ATL.CStringT* source)
 	{
 		*(sbyte**)target = null;
 		SetString(target, GetString(source));
 	}
 
-	internal static void DestroyString(ATL.NativeSlot* p)
+	internal static void DestroyString(ATL.CStringT* p)
 	{
 		Marshal.FreeHGlobal(*(IntPtr*)p);
 		*(sbyte**)p = null;
 	}
 
-	internal static sbyte* GetTextBuffer(ATL.TextSource* p)
+	internal static sbyte* GetTextBuffer(ATL.CSimpleStringT* p)
 	{
 		return *(sbyte**)p;
 	}
 
-	internal static int CompareText(ATL.NativeSlot* p, sbyte* s)
+	internal static int CompareText(ATL.CStringT* p, sbyte* s)
 	{
 		return string.CompareOrdinal(GetString(p), new string(s));
 	}

@@ -185,7 +185,7 @@ namespace ATL
 	}
 
 	/// <summary>ATL's CSimpleStringT.</summary>
-		internal struct TextSource
+	internal struct CSimpleStringT
 	{
 	}
 }

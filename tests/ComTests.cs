@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using ATL;
-using NativeInterop;
 using Xunit;
 using static Module1;
 
@@ -13,13 +12,13 @@ public unsafe class ComTests
 	[Fact]
 	public void BstrAndVariantHoldTheirValuesAndComErrorRebasesItsCode()
 	{
-		NativeValue first, second;
+		_bstr_t first, second;
 		sbyte* ansi = GetBstrAnsi(ConstructBstr(&first, Text));
-		NativeValue.CopyFrom(&second, &first);
+		_bstr_t.CopyFrom(&second, &first);
 		int* count = (int*)(*(byte**)&first + 8);
 		Assert.True(new string(ansi) == "report" && GetBstrAnsi(&second) == ansi && *count == 2);
-		NativeValue.Release(&first);
-		Assert.True(*(void**)&first == null && *count == 1 && ReleaseBstrData(*(NativeValue.Data_t**)&second) == 0);
+		_bstr_t.Release(&first);
+		Assert.True(*(void**)&first == null && *count == 1 && ReleaseBstrData(*(_bstr_t.Data_t**)&second) == 0);
 		short* v = stackalloc short[8];
 		AssignVariant(ConstructVariant((_variant_t*)v, true), 5);
 		Assert.True(v[0] == 11 && v[4] == -1);
@@ -48,14 +47,14 @@ public unsafe class ComTests
 	[Fact]
 	public void CStringsCompareCopyAndResetArraysBoundTheirElementsAndDirectoriesAreMadeOnce()
 	{
-		NativeSlot first, second;
+		CStringT first, second;
 		*(void**)&first = null;
 		SetString(&first, "report");
-		NativeSlot.CopyFrom(&second, &first);
+		CStringT.CopyFrom(&second, &first);
 		Assert.True(StringEquals(&first, &second) && StringEquals(&second, Text) && StringNotEquals(&first, Text + 1) && *(void**)&first != *(void**)&second);
-		NativeSlot.Reset(&second);
+		CStringT.Reset(&second);
 		int* array = stackalloc int[] { 0, 4096, 3 };
-		Assert.True(*(void**)&second == null && GetArrayCount((CStringArray*)array) == 3 && GetArrayItemAddress((CStringArray*)array, 2) == (NativeSlot*)4104);
+		Assert.True(*(void**)&second == null && GetArrayCount((CStringArray*)array) == 3 && GetArrayItemAddress((CStringArray*)array, 2) == (CStringT*)4104);
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, 3));
 		Assert.Throws<ArgumentException>(() => GetArrayItemAddress((CStringArray*)array, -1));
 		sbyte* path = (sbyte*)Marshal.StringToHGlobalAnsi(Path.GetTempPath() + Guid.NewGuid());

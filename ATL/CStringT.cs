@@ -11,16 +11,16 @@ namespace ATL
 	[StructLayout(LayoutKind.Sequential, Size = 4)]
 	[MiscellaneousBits(64)]
 	[DebugInfoInPDB]
-	internal struct NativeSlot
+	internal struct CStringT
 	{
 		[SpecialName]
-		public static unsafe void CopyFrom(NativeSlot* target, NativeSlot* source)
+		public static unsafe void CopyFrom(CStringT* target, CStringT* source)
 		{
 			Module1.CopyString(target, source);
 		}
 
 		[SpecialName]
-		public static unsafe void Reset(NativeSlot* target)
+		public static unsafe void Reset(CStringT* target)
 		{
 			Module1.DestroyString(target);
 		}
