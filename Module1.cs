@@ -746,15 +746,13 @@ internal unsafe partial class Module1
 			{
 				HWND__* hwnd = *(HWND__**)((byte*)p + WindowHandleOffset);
 				SetWindowRgn(hwnd, region, 1);
-				SelectClipRgn((HDC__*)DcFromHandle(GetDC(hwnd)), *(HRGN__**)((byte*)p + 268));
+				SelectClipRgn((HDC__*)DcFromHandle(GetDC(hwnd)), region);
 			}
 			// In draw mode 0 the button is resized to the mask bitmap's size. Flags 6 are
 			// SWP_NOMOVE and SWP_NOZORDER.
 			if (*(short*)((byte*)p + 276) == 0)
 			{
-				HBITMAP__* heightSource = maskBitmap == null ? null : *(HBITMAP__**)((byte*)maskBitmap + 4);
-				HBITMAP__* widthSource = maskBitmap == null ? null : *(HBITMAP__**)((byte*)maskBitmap + 4);
-				SetWindowPosition((CWnd*)p, null, 0, 0, GetBitmapWidth(p, widthSource), GetBitmapHeight(p, heightSource), 6u);
+				SetWindowPosition((CWnd*)p, null, 0, 0, GetBitmapWidth(p, maskHandle), GetBitmapHeight(p, maskHandle), 6u);
 			}
 		}
 	}
